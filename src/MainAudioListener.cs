@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Exposes the serialized AudioListener read-only.
+/// </summary>
+public class MainAudioListener : MonoBehaviour
+{
+    [SerializeField]
+    private AudioListener _audioListener;
+    public AudioListener m_audioListener
+    {
+        get
+        {
+            return _audioListener;
+        }
+    }
+}
