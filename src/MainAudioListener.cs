@@ -5,6 +5,10 @@ using UnityEngine;
 /// </summary>
 public class MainAudioListener : MonoBehaviour
 {
+    public static MainAudioListener Instance;
+
+    void Awake() { Instance = this; }
+
     [SerializeField]
     private AudioListener _audioListener;
     public AudioListener m_audioListener

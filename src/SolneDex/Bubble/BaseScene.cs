@@ -28,6 +28,11 @@ namespace SolneDex.Bubble
             KernelEventDispatcher.Publish(eventMessage, post);
         }
 
+        public void Publish<TEvent>() where TEvent : new()
+        {
+            Publish(new TEvent());
+        }
+
         public abstract SceneInfo.Type SceneType { get; }
         /// <summary>
         /// Loads the kernel scene additively when no GameApp exists yet, so a scene can be started

@@ -77,7 +77,7 @@ namespace SolneDex.Bubble.GameUI
         /// </summary>
         void ShowNativeUI()
         {
-            RectTransform containerRect = GetComponentInParent<UIPopup>().GetComponentInChildren<AdContainer>().GetComponent<RectTransform>();
+            RectTransform containerRect = GetComponentInParent<SolneDex.UI.UIPopup>().GetComponentInChildren<AdContainer>().GetComponent<RectTransform>();
             Rect outPosition;
             AdLayoutHelper.Layout(containerRect, 1.47f, 150f, 5f, out outPosition);
             // The rect values are truncated to whole ints for the ad call.

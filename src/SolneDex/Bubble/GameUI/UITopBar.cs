@@ -118,7 +118,7 @@ namespace SolneDex.Bubble.GameUI
             };
         }
 
-        public void Show(bool instant)
+        public void Show(bool instant = false)
         {
             // Does nothing when the bar is already coming in or already active. An Out animation
             // in progress is finished first so that In starts from a settled state.

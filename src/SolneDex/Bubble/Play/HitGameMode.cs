@@ -1,7 +1,6 @@
 using UnityEngine;
 using RendererHelper = SolneDex.Bubble.RendererHelper;
 using GameObjectHelper = SolneDex.Bubble.GameObjectHelper;
-using SolneDex.Bubble.Play.Util;
 
 namespace SolneDex.Bubble.Play
 {

@@ -93,7 +93,7 @@ namespace SolneDex.Bubble.Play
                 return;
             }
             var logicMgr = this.FindObjectOfTypeInCache<SolneDex.Bubble.Play.Logic.LogicManager>();
-            if(logicMgr.m_shootLogic.m_blockReason != ShootBlockReason.None) {
+            if(logicMgr.m_shootLogic.m_blockReason != ShootLogic.BlockReasonType.None) {
                 
                 return;
             }

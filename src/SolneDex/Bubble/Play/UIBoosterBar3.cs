@@ -80,7 +80,7 @@ namespace SolneDex.Bubble.Play
                     continue;
                 }
 
-                bool active = Singleton<SolneDex.Bubble.Play.Player>.Instance.m_inventory.GetItemCount(type) > 0;
+                bool active = Singleton<SolneDex.Bubble.Player>.Instance.m_inventory.GetItemCount(type) > 0;
                 if(!active){
                     continue;
                 }
@@ -135,11 +135,11 @@ namespace SolneDex.Bubble.Play
         public void OnBoosterClick(UIBooster3 booster) 
         {
             var logicMgr = this.FindObjectOfTypeInCache<SolneDex.Bubble.Play.Logic.LogicManager>();
-            if(logicMgr.m_shootLogic.m_blockReason != ShootBlockReason.None) {
+            if(logicMgr.m_shootLogic.m_blockReason != ShootLogic.BlockReasonType.None) {
                 return;
             }
 
-            Inventory inventory = Singleton<SolneDex.Bubble.Play.Player>.Instance.m_inventory;
+            Inventory inventory = Singleton<SolneDex.Bubble.Player>.Instance.m_inventory;
             var type = booster.GetGameItemType();
             if(inventory.GetItemCount(type) <= 0) {
                 return;

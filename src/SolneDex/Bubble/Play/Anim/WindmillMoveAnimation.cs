@@ -95,7 +95,7 @@ namespace SolneDex.Bubble.Play.Anim
 
 		void MoveNeighborBubble(BubbleEntity bubble,Vector2 pos,float t)
 		{
-			if(bubble.m_gridSpace.m_groupType != GridSpace.GroupType.BODY)
+			if(bubble.m_gridSpace.m_groupType != BubbleGroupType.Single)
 			{
 				Debug.LogError("bug");
 			}

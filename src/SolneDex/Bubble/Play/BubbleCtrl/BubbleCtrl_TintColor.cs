@@ -19,7 +19,7 @@ namespace SolneDex.Bubble.Play.BubbleCtrl
         /// </summary>
         void OnRemoveNeighborBubble(BubbleEntity bubble, BubbleEntity nbBubble)
         {
-            if (nbBubble.m_bubbleType != BubbleType.Type.RegularBubble || nbBubble.m_bubbleColor == BubbleColorType.Type.Invalid)
+            if (nbBubble.m_bubbleType != BubbleType.Type.RegularBubble || nbBubble.m_bubbleColor == BubbleColor.Color.None)
                 return;
 
             if (bubble.HasAttr(BubbleAttrFlagType.Tint))

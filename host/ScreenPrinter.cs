@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// Prints what a player would see: the loaded scenes, then every active object that shows a text, a button or
+    /// a toggle, in drawing order, indented by depth.
+    /// </summary>
+    public static class ScreenPrinter
+    {
+        public static string Print()
+        {
+            var sb = new StringBuilder();
+            var scenes = new List<string>();
+            for (int i = 0; i < UnityEngine.SceneManagement.SceneManager.sceneCount; i++)
+            {
+                scenes.Add(UnityEngine.SceneManagement.SceneManager.GetSceneAt(i).name);
+            }
+            sb.AppendLine("== scenes: " + string.Join(", ", scenes));
+            foreach (GameObject root in Engine.RootObjects())
+            {
+                Walk(root.transform, 0, sb);
+            }
+            sb.AppendLine("==");
+            return sb.ToString();
+        }
+
+        static void Walk(Transform t, int depth, StringBuilder sb)
+        {
+            if (!t.gameObject.activeSelf)
+            {
+                return;
+            }
+            string line = Describe(t.gameObject);
+            if (line != null)
+            {
+                sb.Append(' ', depth * 2).AppendLine(line);
+                depth++;
+                if (t.GetComponent<Button>() != null)
+                {
+                    return;
+                }
+            }
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Walk(t.GetChild(i), depth, sb);
+            }
+        }
+
+        static string Describe(GameObject go)
+        {
+            var button = go.GetComponent<Button>();
+            if (button != null && button.enabled)
+            {
+                string label = Label(go);
+                return "button " + go.name + (label != null && label != go.name ? " \"" + label + "\"" : "") + (button.interactable ? "" : " (disabled)");
+            }
+            var toggle = go.GetComponent<Toggle>();
+            if (toggle != null)
+            {
+                return "toggle " + go.name + " " + (toggle.isOn ? "on" : "off");
+            }
+            string text = OwnText(go);
+            if (!string.IsNullOrEmpty(text))
+            {
+                return "text " + go.name + ": " + text.Replace("\n", " ");
+            }
+            return null;
+        }
+
+        static string OwnText(GameObject go)
+        {
+            var text = go.GetComponent<Text>();
+            if (text != null && text.enabled)
+            {
+                return text.text;
+            }
+            var tmp = go.GetComponent<TMP_Text>();
+            if (tmp != null && tmp.enabled)
+            {
+                return tmp.text;
+            }
+            return null;
+        }
+
+        static string Label(GameObject go)
+        {
+            foreach (Transform c in go.GetComponentsInChildren<Transform>(false))
+            {
+                string text = OwnText(c.gameObject);
+                if (!string.IsNullOrEmpty(text))
+                {
+                    return text.Replace("\n", " ");
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The last active object (the one drawn on top) named so (or whose parent is), or showing that text, that handles T.</summary>
+        public static GameObject FindTarget<T>(string name) where T : class
+        {
+            GameObject found = null;
+            foreach (GameObject root in Engine.RootObjects())
+            {
+                foreach (Component c in root.GetComponentsInChildren<Component>(false))
+                {
+                    if (c is T && (c.gameObject.name == name || c.transform.parent?.name == name || Label(c.gameObject) == name))
+                    {
+                        found = c.gameObject;
+                    }
+                }
+            }
+            return found;
+        }
+
+        public static Vector2 ScreenPos(GameObject go)
+        {
+            return new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
+        }
+    }
+}

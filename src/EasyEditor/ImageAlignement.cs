@@ -1,0 +1,9 @@
+namespace EasyEditor
+{
+    public enum ImageAlignement
+    {
+        Left,
+        Center,
+        Right,
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Kind of a level in LevelSetting; no level sets one.
+/// </summary>
+public enum GameType
+{
+}

@@ -1,0 +1,8 @@
+namespace SolneDex.Bubble
+{
+    public enum GameModeType
+    {
+        HIT = 0,
+        WHEEL,
+    }
+}

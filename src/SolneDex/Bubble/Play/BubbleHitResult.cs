@@ -1,0 +1,6 @@
+namespace SolneDex.Bubble.Play
+{
+    public class BubbleHitResult
+    {
+    }
+}

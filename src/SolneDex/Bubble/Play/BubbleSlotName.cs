@@ -1,0 +1,8 @@
+namespace SolneDex.Bubble.Play
+{
+    public enum BubbleSlotName
+    {
+        First = 0,
+        Second,
+    }
+}

@@ -1,0 +1,6 @@
+namespace SolneDex.Bubble.Play.Event
+{
+    public class OnGameStartEvent
+    {
+    }
+}

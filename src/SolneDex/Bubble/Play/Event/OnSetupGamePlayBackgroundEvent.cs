@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace SolneDex.Bubble.Play.Event
+{
+    public class OnSetupGamePlayBackgroundEvent
+    {
+        public Rect region;
+    }
+}

@@ -1,0 +1,8 @@
+namespace SolneDex.Bubble.Play
+{
+    public enum ReplenishmentReason
+    {
+        Replenishment = 0,
+        Award,
+    }
+}

@@ -1,0 +1,7 @@
+namespace SolneDex.Bubble.Play
+{
+    public enum TutorialType
+    {
+        Inventory,
+    }
+}

@@ -1,0 +1,8 @@
+namespace SolneDex.UI.InOut
+{
+    public enum UIAnimationType
+    {
+        In,
+        Out,
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.EventSystems.BaseEventData: event data with its event system and the "used" flag.
+namespace UnityEngine.EventSystems
+{
+	public class BaseEventData
+	{
+		public BaseEventData(EventSystem eventSystem)
+		{
+			this.eventSystem = eventSystem;
+		}
+
+		public EventSystem eventSystem { get; private set; }
+
+		public bool used { get; private set; }
+
+		public void Use()
+		{
+			used = true;
+		}
+	}
+}

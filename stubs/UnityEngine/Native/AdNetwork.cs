@@ -1,0 +1,61 @@
+// Stand-in for the ad network's Java side ("com.soldevo.main.lib.UnityAdvertisement"): behaves like a device where ads
+// load and show; a played video completes a few frames later through UnitySendMessage to the AdvertisementManager object.
+namespace UnityEngine.Native
+{
+    public sealed class AdNetwork : NativeClass
+    {
+        public override string ClassName { get { return "com.soldevo.main.lib.UnityAdvertisement"; } }
+        protected override string LogTag { get { return "ads"; } }
+
+        public static bool VideoAvailable { get; set; } = true;
+        public static bool NativeLoaded { get; set; } = true;
+        public static bool IconAdAvailable { get; set; } = true;
+        public static bool GiftboxAvailable { get; set; } = true;
+        public static bool MoreGameAvailable { get; set; } = true;
+        public static bool NativeWithBanner { get; set; } = true;
+        public static bool NativeWithInterstitial { get; set; } = true;
+        public static int VideoFrames { get; set; } = 2;
+
+        public bool BannerShown { get; private set; }
+        public bool SmallBanner { get; private set; }
+        public bool NativeShown { get; private set; }
+        public int InterstitialsShown { get; private set; }
+        public int VideosCompleted { get; private set; }
+        int m_videoEndFrame = -1;
+
+        public AdNetwork()
+        {
+            VideoAvailable = NativeLoaded = IconAdAvailable = GiftboxAvailable = MoreGameAvailable = true;
+            NativeWithBanner = NativeWithInterstitial = true;
+            VideoFrames = 2;
+        }
+
+        public bool getDevAdSwtich() { return IconAdAvailable; }
+        public bool canShowMoreGame() { return MoreGameAvailable; }
+        public bool getNativeWithBanner() { return NativeWithBanner; }
+        public bool getNativeWithNgs() { return NativeWithInterstitial; }
+        public bool isGiftboxAdsAvailabled() { return GiftboxAvailable; }
+        public bool getNativeLoaded() { return NativeLoaded; }
+        public bool getVideoAdAvailable() { return VideoAvailable; }
+        public void showBanner() { BannerShown = true; }
+        public void hideBanner() { BannerShown = false; }
+        public void setSmallBanner(bool isSmall) { SmallBanner = isSmall; }
+        public void nativeAdShow(int w, int h, int x, int y) { NativeShown = NativeLoaded; }
+        public void nativeAdHide() { NativeShown = false; }
+        public void showGameAd(int order) { InterstitialsShown++; }
+        public void playVideoAds() { if (VideoAvailable) m_videoEndFrame = Time.frameCount + VideoFrames; }
+        public void setResumeAdOffNextTime() { }
+        public void showExitDialog() { }
+        public void devAdClick() { }
+        public void showMoreGameScene() { }
+        public void showRate() { }
+
+        internal override void Update()
+        {
+            if (m_videoEndFrame < 0 || Time.frameCount < m_videoEndFrame) return;
+            m_videoEndFrame = -1;
+            VideosCompleted++;
+            NativeServices.SendMessage("AdvertisementManager", "AdsVideoPlayCompletedCallback", "true");
+        }
+    }
+}

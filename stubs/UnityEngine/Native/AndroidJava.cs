@@ -1,0 +1,34 @@
+// Stand-in for the engine's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaRunnable): calls go to the
+// native-side stand-ins registered in NativeServices under the Java class name.
+using System;
+
+namespace UnityEngine
+{
+    public delegate void AndroidJavaRunnable();
+
+    public class AndroidJavaException : Exception
+    {
+        public AndroidJavaException(string message) : base(message) { }
+    }
+
+    public class AndroidJavaObject : IDisposable
+    {
+        internal readonly Native.NativeClass m_class;
+
+        public AndroidJavaObject(string className, params object[] args) { m_class = Native.NativeServices.Resolve(className); }
+        internal AndroidJavaObject(Native.NativeClass nativeClass) { m_class = nativeClass; }
+
+        public void Call(string methodName, params object[] args) { m_class.Dispatch(methodName, args); }
+        public T Call<T>(string methodName, params object[] args) { return Native.NativeClass.Convert<T>(m_class.Dispatch(methodName, args)); }
+        public void CallStatic(string methodName, params object[] args) { m_class.Dispatch(methodName, args); }
+        public T CallStatic<T>(string methodName, params object[] args) { return Native.NativeClass.Convert<T>(m_class.Dispatch(methodName, args)); }
+        public T Get<T>(string fieldName) { return Native.NativeClass.Convert<T>(m_class.GetField(fieldName)); }
+        public T GetStatic<T>(string fieldName) { return Native.NativeClass.Convert<T>(m_class.GetField(fieldName)); }
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}

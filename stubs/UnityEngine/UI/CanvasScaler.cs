@@ -1,0 +1,54 @@
+// Stand-in for UnityEngine.UI.CanvasScaler: sets the root canvas's scale factor and sizes its rect to the screen in canvas units.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class CanvasScaler : UIBehaviour
+	{
+		public enum ScaleMode
+		{
+			ConstantPixelSize = 0,
+			ScaleWithScreenSize = 1
+		}
+
+		[SerializeField] private ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
+		[SerializeField] private float m_ScaleFactor = 1f;
+		[SerializeField] private Vector2 m_ReferenceResolution = new Vector2(800, 600);
+		[SerializeField] private float m_MatchWidthOrHeight;
+
+		public ScaleMode uiScaleMode { get { return m_UiScaleMode; } set { m_UiScaleMode = value; } }
+		public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = Mathf.Max(0.01f, value); } }
+		public Vector2 referenceResolution { get { return m_ReferenceResolution; } set { m_ReferenceResolution = value; } }
+		public float matchWidthOrHeight { get { return m_MatchWidthOrHeight; } set { m_MatchWidthOrHeight = Mathf.Clamp01(value); } }
+
+		protected override void OnEnable()
+		{
+			base.OnEnable();
+			Handle();
+		}
+
+		protected virtual void Update()
+		{
+			Handle();
+		}
+
+		// Scale with screen size blends the width and height ratios in log space, so a screen twice as wide and half as high at 0.5 keeps scale 1.
+		protected virtual void Handle()
+		{
+			Canvas canvas = GetComponent<Canvas>();
+			if (canvas == null || !canvas.isRootCanvas || canvas.renderMode == RenderMode.WorldSpace)
+				return;
+			float scale = m_ScaleFactor;
+			if (m_UiScaleMode == ScaleMode.ScaleWithScreenSize) {
+				float logWidth = System.MathF.Log2(Screen.width / m_ReferenceResolution.x);
+				float logHeight = System.MathF.Log2(Screen.height / m_ReferenceResolution.y);
+				scale = System.MathF.Pow(2, Mathf.Lerp(logWidth, logHeight, m_MatchWidthOrHeight));
+			}
+			canvas.scaleFactor = scale;
+			RectTransform rt = transform as RectTransform;
+			Vector2 size = new Vector2(Screen.width / scale, Screen.height / scale);
+			if (rt.sizeDelta != size)
+				rt.sizeDelta = size;
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using SolneDex.Bubble;
+using SolneDex.Bubble.Audio;
+using SolneDex.Bubble.Level;
+using Xunit;
+
+namespace Tests
+{
+    public class SaveTests
+    {
+        [Fact]
+        public void RestartWithSameDataKeepsWhatWasSaved()
+        {
+            string dir;
+            using (var first = new GameRun())
+            {
+                dir = first.m_dataDir;
+                first.Do("wait 3");
+                AudioManager.Instance.SetMusicMute(true);
+                Singleton<GameDataManager>.Instance.SetInt("RecordPlayVideoCount", 4);
+                Player.Instance.m_combatHistory.AddCombatInfo(1, CombatHistory.ResultType.Victory, 30);
+                Player.Instance.m_inventory.AddItem(GameItem.Type.FireBubble, 2);
+                Singleton<LevelManager>.Instance.UnLockLevel(2, 0);
+            }
+            using var second = new GameRun(dir);
+            second.Do("wait 3");
+            Assert.True(AudioManager.Instance.IsPrefsMusicMute());
+            Assert.Equal(4, Player.Instance.GetContinuePlayVideoCount());
+            Assert.Single(Player.Instance.m_combatHistory.m_combatInfoList);
+            Assert.Equal(2, Player.Instance.m_inventory.GetItemCount(GameItem.Type.FireBubble));
+            Assert.Equal(2, Singleton<LevelManager>.Instance.m_lastUnlockLevelName);
+        }
+    }
+}
