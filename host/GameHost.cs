@@ -34,7 +34,7 @@ namespace Host
             Engine.SetPaths(m_dataDir, Path.Combine(baseDir, "StreamingAssets"), Path.Combine(baseDir, "Resources"));
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.LoadScene(FirstScene);
-            Wait(0.1f);
+            Engine.Step(FrameTime);
         }
 
         public void Wait(float seconds)

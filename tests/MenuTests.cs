@@ -31,16 +31,9 @@ namespace Tests
         [Fact]
         public void DevButtonOnlyWithIconAd()
         {
+            using var run = new GameRun();
             AdNetwork.IconAdAvailable = false;
-            try
-            {
-                using var run = new GameRun();
-                Assert.DoesNotContain("button Dev", run.Do("wait 3", "screen"));
-            }
-            finally
-            {
-                AdNetwork.IconAdAvailable = true;
-            }
+            Assert.DoesNotContain("button Dev", run.Do("wait 3", "screen"));
         }
 
         [Fact]

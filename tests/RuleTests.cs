@@ -42,8 +42,6 @@ namespace Tests
             Assert.Equal(1, builds);
             Assert.Equal(new[] { "setup settings loading True", "finish setup" }, RecordingScene.s_calls);
             Assert.False(sm.IsInSceneTransition);
-            Assert.NotNull(GameObject.Find("Loading"));
-            run.Do("wait 1");
             Assert.Null(GameObject.Find("Loading"));
 
             RecordingScene.s_calls.Clear();
@@ -62,18 +60,19 @@ namespace Tests
             using var run = new GameRun();
             var got = new List<string>();
             System.Action<Ping> now = p => got.Add("now " + p.m_value);
-            System.Action<Ping> later = p => got.Add("post " + p.m_value);
+            System.Action<Ping> after = p => got.Add("after " + p.m_value);
+            CurrentEventManager.SubscribePost(after);
             CurrentEventManager.Subscribe(now);
-            CurrentEventManager.SubscribePost(later);
             CurrentEventManager.Publish(new Ping { m_value = 1 });
-            Assert.Equal(new[] { "now 1" }, got);
-            run.Do("wait 0.1");
-            Assert.Equal(new[] { "now 1", "post 1" }, got);
-            CurrentEventManager.Unsubscribe(now);
-            CurrentEventManager.Unsubscribe(later);
-            CurrentEventManager.Publish<Ping>();
-            run.Do("wait 0.1");
+            Assert.Equal(new[] { "now 1", "after 1" }, got);
+            CurrentEventManager.GetInstance().Publish(new Ping { m_value = 2 }, true);
             Assert.Equal(2, got.Count);
+            run.Do("wait 0.1");
+            Assert.Equal(new[] { "now 1", "after 1", "now 2", "after 2" }, got);
+            CurrentEventManager.Unsubscribe(now);
+            CurrentEventManager.Unsubscribe(after);
+            CurrentEventManager.Publish<Ping>();
+            Assert.Equal(4, got.Count);
         }
 
         [Fact]
