@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using SolneDex.Bubble.LevelSceneNS;
+using SolneDex.Bubble.LevelSceneNS.Map;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,7 +43,7 @@ namespace Host
             {
                 sb.Append(' ', depth * 2).AppendLine(line);
                 depth++;
-                if (t.GetComponent<Button>() != null)
+                if (t.GetComponent<Button>() != null || t.GetComponent<UIMapLevelItem>() != null)
                 {
                     return;
                 }
@@ -59,6 +61,19 @@ namespace Host
             {
                 string label = Label(go);
                 return "button " + go.name + (label != null && label != go.name ? " \"" + label + "\"" : "") + (button.interactable ? "" : " (disabled)");
+            }
+            var marker = go.GetComponent<UIMapLevelItem>();
+            if (marker != null)
+            {
+                bool locked = marker.m_spriteRenderer.sprite == marker.m_spriteLocked;
+                int stars = marker.m_starContainer.activeSelf ? marker.m_starContainer.GetComponentsInChildren<SpriteRenderer>(false).Length : 0;
+                return "marker " + go.transform.parent.name + (locked ? " locked" : " unlocked") + (stars > 0 ? " stars " + stars : "");
+            }
+            var character = go.GetComponent<MapCharacter>();
+            if (character != null)
+            {
+                MapLevelItem at = Object.FindObjectsOfType(typeof(MapLevelItem), true).Cast<MapLevelItem>().OrderBy(l => (l.transform.position - character.m_uiCharacter.transform.position).sqrMagnitude).FirstOrDefault();
+                return "character at Level" + (at != null ? at.m_levelName.ToString() : "?") + (character.m_isMoving ? " (walking)" : "");
             }
             var toggle = go.GetComponent<Toggle>();
             if (toggle != null)
