@@ -132,8 +132,8 @@ namespace Tests
             Assert.True(Player.Instance.IsFirstOpenGiftbox());
             run.Do("click 4", "wait 1", "click GiftBox", "wait 3");
             Assert.False(Player.Instance.IsFirstOpenGiftbox());
-            string screen = run.Screen();
-            Assert.Contains("Taken", screen);
+            var award = Object.FindObjectOfType<SolneDex.Bubble.GameUI.UIStartGame_AwardProp>();
+            Assert.InRange(award.m_propItems.Count(i => i.gameObject.activeSelf && i.m_itemType != GameItem.Type.None), 1, 2);
         }
     }
 }

@@ -55,7 +55,7 @@ namespace SolneDex.Bubble.Play
             }
 
             int score = collector.m_baseScore;
-            GamePlayScene.Instance.scoreManager.AddScore(score);
+            this.FindObjectOfTypeInCache<BubbleScoreManager>().AddScore(score);
 
             // One label per bucket adds up the catches that come close together.
             if (collector.m_scoreEntity == null)
