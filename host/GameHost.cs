@@ -114,7 +114,7 @@ namespace Host
             data.clickCount = 1;
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
-            ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
+            ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
             Engine.Step(FrameTime);
         }
 

@@ -5,6 +5,7 @@ using SolneDex.Bubble.LevelSceneNS;
 using SolneDex.Bubble.LevelSceneNS.Map;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -116,17 +117,20 @@ namespace Host
             return null;
         }
 
-        /// <summary>The last active object (the one drawn on top) named so (or whose parent is), or showing that text, that handles T.</summary>
-        public static GameObject FindTarget<T>(string name) where T : class
+        /// <summary>
+        /// The last active object (the one drawn on top) named so, or whose parent is, or showing that text, whose
+        /// event goes to a T handler on it or above it, as a tap on it would.
+        /// </summary>
+        public static GameObject FindTarget<T>(string name) where T : class, IEventSystemHandler
         {
             GameObject found = null;
             foreach (GameObject root in Engine.RootObjects())
             {
-                foreach (Component c in root.GetComponentsInChildren<Component>(false))
+                foreach (Transform t in root.GetComponentsInChildren<Transform>(false))
                 {
-                    if (c is T && (c.gameObject.name == name || c.transform.parent?.name == name || Label(c.gameObject) == name))
+                    if ((t.name == name || t.parent?.name == name || OwnText(t.gameObject) == name) && ExecuteEvents.GetEventHandler<T>(t.gameObject) != null)
                     {
-                        found = c.gameObject;
+                        found = t.gameObject;
                     }
                 }
             }
