@@ -60,7 +60,9 @@ namespace Host
                 "m_uiRootTransform", ui.transform,
                 "m_canvasLockGameobject", inputLock,
                 "m_inputEnabler", enabler,
-                "m_sliderBarCtrl", slider);
+                "m_sliderBarCtrl", slider,
+                "m_episodeViewCtrl", slider.GetComponentInChildren<EpisodeViewCtrl>(true),
+                "m_levelItemViewCtrl", slider.GetComponentInChildren<LevelItemViewCtrl>(true));
             Add<LevelScene>(Go("LevelScene"), "levelGame", Add<LevelGame>(game, "m_mainCanvas", canvas));
         }
 
@@ -198,7 +200,10 @@ namespace Host
                 Button b = Button(name, mover.transform, name);
                 return new UISliderBarCtrl.SliderItem { m_button = b, m_selectedImage = Popups.Img("Selected", b.transform), m_contentTr = view };
             }
-            var items = new[] { Tab("Episodes", EpisodeView(content.transform)), Tab("Levels", LevelItemView(content.transform)) };
+            GameObject pages = Ui("Pages", content.transform);
+            EpisodeView(pages.transform);
+            LevelItemView(pages.transform);
+            var items = new[] { Tab("Episodes", pages.transform) };
             return Add<UISliderBarCtrl>(panel,
                 "m_moverTransform", mover.transform,
                 "m_overlayGameObject", overlay.gameObject,
@@ -211,6 +216,7 @@ namespace Host
             GameObject go = Ui(name, parent);
             KernelScene.Stretch(go);
             GameObject content = Ui("Content", go.transform);
+            ((RectTransform)content.transform).pivot = new Vector2(0, 1);
             Add<HorizontalPageLayoutGroup>(content);
             return Add<PageScrollRect>(go, "m_Content", content.transform, "m_Viewport", go.transform, "m_Vertical", false);
         }
@@ -260,7 +266,7 @@ namespace Host
 
         /// <summary>
         /// A page of the level grid: LevelItemPerPage slots, each a button showing the level number, lock
-        /// state and three stars.
+        /// state and three stars; a locked slot hides its button.
         /// </summary>
         static GameObject LevelPage()
         {
@@ -273,8 +279,9 @@ namespace Host
             {
                 GameObject slot = Ui("Slot" + (i + 1), grid.transform);
                 Transform root = Ui("Root", slot.transform).transform;
-                Button button = Button("LevelButton", root);
-                GameObject stars = Ui("Stars", root);
+                GameObject unlocked = Popups.Img("Unlocked", root).gameObject;
+                Button button = Button("LevelButton", unlocked.transform);
+                GameObject stars = Ui("Stars", unlocked.transform);
                 var on = new GameObject[3];
                 for (int j = 0; j < on.Length; j++)
                 {
@@ -284,7 +291,7 @@ namespace Host
                     "m_levelName", Popups.Tmp("Number", button.transform),
                     "m_button", button,
                     "m_lockGameobject", Popups.Img("Locked", root).gameObject,
-                    "m_unlockGameobject", Popups.Img("Unlocked", root).gameObject,
+                    "m_unlockGameobject", unlocked,
                     "m_starCtrl", Add<UILevelItemStarCtrl>(stars, "m_onStars", on),
                     "m_rootRectTransform", root));
             }

@@ -190,16 +190,17 @@ namespace UnityEngine
             return l.ToArray();
         }
 
-        static bool Walk<T>(Transform t, bool includeInactive, List<T> results, bool first)
+        // The object called on is always searched; below it, inactive objects only with includeInactive.
+        static bool Walk<T>(Transform t, bool includeInactive, List<T> results, bool first, bool self = true)
         {
-            if (!includeInactive && !t.m_gameObject.activeInHierarchy) return false;
+            if (!self && !includeInactive && !t.m_gameObject.activeInHierarchy) return false;
             foreach (var c in t.m_gameObject.m_components)
             {
                 if (c is T x && !c.m_destroyed) { results.Add(x); if (first) return true; }
             }
             foreach (var child in t.m_children)
             {
-                if (Walk(child, includeInactive, results, first)) return true;
+                if (Walk(child, includeInactive, results, first, false)) return true;
             }
             return false;
         }

@@ -36,6 +36,7 @@ namespace SolneDex.Bubble.LevelSceneNS
 		void Awake()
 		{
 			m_rectTransform = GetComponent<RectTransform>();
+			m_levelManager = Singleton<Level.LevelManager>.Instance;
 		}
 	
 		void Start () 

@@ -27,6 +27,8 @@ namespace SolneDex.Bubble.LevelSceneNS
 		[SerializeField] private GameObjectEnabler m_inputEnabler;
 		private LevelGame m_levelGame;
 		[SerializeField] private UISliderBarCtrl m_sliderBarCtrl;
+		[SerializeField] private EpisodeViewCtrl m_episodeViewCtrl;
+		[SerializeField] private LevelItemViewCtrl m_levelItemViewCtrl;
 
 		private MapEpisodeManager m_mapEpisodeManager;
 		private MapCharacter m_mapCharacter;
@@ -36,6 +38,15 @@ namespace SolneDex.Bubble.LevelSceneNS
 		{
 			MoveCanvasUnderUI();
 			m_levelGame = this.FindObjectOfTypeInCache<LevelGame>();
+
+			m_episodeViewCtrl.Init();
+			m_episodeViewCtrl.m_onEpisodeSelectionChangeEvent += OnEpisodeSelectionChanged;
+			m_episodeViewCtrl.m_onPlayerClickEpisodeEvent += OnEpisodeClick;
+			m_levelItemViewCtrl.Init();
+			m_levelItemViewCtrl.m_onLevelItemClickEvent += OnLevelItemClick;
+			m_levelItemViewCtrl.m_onButtonBackClickEvent += OnLevelItemViewBack;
+			LevelManager lm = LevelManager.Instance;
+			m_episodeViewCtrl.ShowUI(lm.GetlevelInfo(lm.m_lastUnlockLevelName).m_definition.m_episodeName, false);
 		}
 
 		void Start () 
@@ -48,6 +59,18 @@ namespace SolneDex.Bubble.LevelSceneNS
 
 			m_mapCharacter = this.FindObjectOfTypeInCache<MapCharacter>();
 			m_mapScroller = this.FindObjectOfTypeInCache<MapScroller>();
+		}
+
+		private void OnEpisodeClick(int episodeName)
+		{
+			m_episodeViewCtrl.HideUI(false);
+			m_levelItemViewCtrl.ShowUI(episodeName, -1, true);
+		}
+
+		private void OnLevelItemViewBack()
+		{
+			m_levelItemViewCtrl.HideUI();
+			m_episodeViewCtrl.ShowUI(m_levelItemViewCtrl.m_lastEpisodeName, false);
 		}
 
 		void Update()
