@@ -12,12 +12,19 @@ namespace Tests
         public readonly string m_dataDir;
         public readonly GameHost m_host;
         readonly StringWriter m_out = new StringWriter();
+        readonly bool m_ownsDataDir;
 
         public GameRun(string dataDir = null)
         {
-            m_dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "bubble-test-" + Guid.NewGuid().ToString("N"));
+            m_ownsDataDir = dataDir == null;
+            m_dataDir = dataDir ?? NewDataDir();
             m_host = new GameHost(m_dataDir, m_out);
             m_host.Start();
+        }
+
+        public static string NewDataDir()
+        {
+            return Path.Combine(Path.GetTempPath(), "bubble-test-" + Guid.NewGuid().ToString("N"));
         }
 
         /// <summary>Runs the commands and returns what they printed.</summary>
@@ -39,6 +46,10 @@ namespace Tests
         public void Dispose()
         {
             m_host.Quit();
+            if (m_ownsDataDir)
+            {
+                Directory.Delete(m_dataDir, true);
+            }
         }
     }
 }

@@ -42,6 +42,21 @@ namespace Tests
         }
 
         [Fact]
+        public void MapFocusesOnTheCharacter()
+        {
+            using var run = OpenMap(() =>
+            {
+                Levels.UnLockEpisode(2, 0, 0);
+                Levels.UnLockLevel(8, 0);
+            });
+            string screen = run.Screen();
+            Assert.Contains("character at Level8", screen);
+            Assert.Contains("marker Level8 unlocked", screen);
+            Assert.Contains("marker Level12", screen);
+            Assert.InRange(Object.FindObjectOfType<MapScroller>().verticalNormalizedPosition, 0.3f, 1f);
+        }
+
+        [Fact]
         public void DragScrollsWithInertiaSpringsBackAndSwitchesEpisodes()
         {
             using var run = OpenMap();

@@ -10,10 +10,9 @@ namespace Tests
         [Fact]
         public void RestartWithSameDataKeepsWhatWasSaved()
         {
-            string dir;
-            using (var first = new GameRun())
+            string dir = GameRun.NewDataDir();
+            using (var first = new GameRun(dir))
             {
-                dir = first.m_dataDir;
                 first.Do("wait 3");
                 AudioManager.Instance.SetMusicMute(true);
                 Singleton<GameDataManager>.Instance.SetInt("RecordPlayVideoCount", 4);
@@ -28,6 +27,7 @@ namespace Tests
             Assert.Single(Player.Instance.m_combatHistory.m_combatInfoList);
             Assert.Equal(2, Player.Instance.m_inventory.GetItemCount(GameItem.Type.FireBubble));
             Assert.Equal(2, Singleton<LevelManager>.Instance.m_lastUnlockLevelName);
+            System.IO.Directory.Delete(dir, true);
         }
     }
 }

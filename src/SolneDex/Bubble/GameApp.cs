@@ -6,7 +6,7 @@ namespace SolneDex.Bubble
 {
     /// <summary>
     /// Root of the kernel scene: sets up the managers that live for the whole run, then flags the
-    /// kernel as loaded. Started on its own, it opens the main menu.
+    /// kernel as loaded.
     /// </summary>
     public class GameApp : MonoBehaviour
     {
@@ -28,11 +28,6 @@ namespace SolneDex.Bubble
 
             m_isKernelLoaded = true;
             GameEvent.OnKernelLoaded();
-
-            if (Object.FindObjectOfType(typeof(BaseScene)) == null)
-            {
-                CachedMonoBehavior<SceneManager>.Instance.LoadScene(SceneInfo.Type.MainMenu, null);
-            }
         }
     }
 }
