@@ -24,37 +24,6 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_until = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_until < 0f) m_until = Time.realtimeSinceStartup + waitTime;
-                bool wait = Time.realtimeSinceStartup < m_until;
-                if (!wait) m_until = -1f;
-                return wait;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting { get { return !m_predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting { get { return m_predicate(); } }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal enum Wait { Run, Frame, Seconds, Fixed, EndOfFrame, Poll, Child }
@@ -75,7 +44,6 @@ namespace UnityEngine
         bool m_isDone;
         public bool isDone { get { return m_isDone; } }
         public float progress { get; internal set; }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
 
@@ -93,14 +61,10 @@ namespace UnityEngine
         static int s_fixedStep;
         static bool s_inEndOfFrame;
 
-        sealed class Timer { public MonoBehaviour owner; public string method; public float at, repeat; public bool done; }
-        static readonly List<Timer> s_timers = new List<Timer>();
-
         internal static void Reset()
         {
             foreach (var c in s_running) c.m_done = true;
             s_running.Clear();
-            s_timers.Clear();
             s_fixedStep = 0;
         }
 
@@ -206,7 +170,7 @@ namespace UnityEngine
             }
         }
 
-        // After the frame's Updates: yield null, WaitForSeconds, polled instructions, then Invoke timers.
+        // After the frame's Updates: yield null, WaitForSeconds, polled instructions.
         internal static void ResumeFrame()
         {
             foreach (var c in s_running.ToArray())
@@ -216,15 +180,6 @@ namespace UnityEngine
                 else if (c.m_wait == Coroutine.Wait.Poll && c.m_poll()) Advance(c);
             }
             s_running.RemoveAll(c => c.m_done);
-            foreach (var t in s_timers.ToArray())
-            {
-                if (t.done || Time.time < t.at) continue;
-                if (t.owner == null) { t.done = true; continue; }
-                if (t.repeat < 0f) t.done = true;
-                else t.at += Mathf.Max(t.repeat, 0.0001f);
-                Engine.Call(t.owner, t.method, null);
-            }
-            s_timers.RemoveAll(t => t.done);
         }
 
         internal static void ResumeFixed()
@@ -244,22 +199,6 @@ namespace UnityEngine
                 if (!c.m_done && c.m_wait == Coroutine.Wait.EndOfFrame && c.m_frame <= Time.frameCount) Advance(c);
             }
             s_inEndOfFrame = false;
-        }
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            s_timers.Add(new Timer { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            foreach (var t in s_timers) if (t.owner == owner && (method == null || t.method == method)) t.done = true;
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (var t in s_timers) if (!t.done && t.owner == owner && (method == null || t.method == method)) return true;
-            return false;
         }
     }
 }

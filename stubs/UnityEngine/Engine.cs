@@ -357,7 +357,7 @@ namespace UnityEngine
                 foreach (var c in g.m_components)
                 {
                     c.m_destroyed = true;
-                    if (c is MonoBehaviour mb) { Coroutines.StopAll(mb); Coroutines.CancelInvoke(mb, null); }
+                    if (c is MonoBehaviour mb) Coroutines.StopAll(mb);
                 }
             }
             s_compact = true;
@@ -377,7 +377,6 @@ namespace UnityEngine
                 if (mb.m_enabledState) { mb.m_enabledState = false; Call(mb, "OnDisable", null); }
                 if (mb.m_awoken) Call(mb, "OnDestroy", null);
                 Coroutines.StopAll(mb);
-                Coroutines.CancelInvoke(mb, null);
                 s_compact = true;
             }
             c.m_destroyed = true;

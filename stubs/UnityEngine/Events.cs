@@ -8,10 +8,8 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
-    public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
+    public enum UnityEventCallState { Off = 0, RuntimeOnly = 2 }
 
     [Serializable]
     public abstract class UnityEventBase
@@ -35,11 +33,6 @@ namespace UnityEngine.Events
             m_persistent.Add(new PersistentCall { target = target, method = FindMethod(target, methodName) });
         }
 
-        public void AddPersistentListener(Object target, string methodName, object argument)
-        {
-            m_persistent.Add(new PersistentCall { target = target, method = FindMethod(target, methodName), hasArgument = true, argument = argument });
-        }
-
         static MethodInfo FindMethod(Object target, string methodName)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -47,11 +40,6 @@ namespace UnityEngine.Events
             if (mi == null) throw new ArgumentException("No method " + methodName + " on " + target.GetType().Name);
             return mi;
         }
-
-        public int GetPersistentEventCount() { return m_persistent.Count; }
-        public Object GetPersistentTarget(int index) { return m_persistent[index].target; }
-        public string GetPersistentMethodName(int index) { return m_persistent[index].method.Name; }
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { m_persistent[index].state = state; }
 
         internal void CopyPersistentTo(UnityEventBase other, Func<Object, Object> remap)
         {
@@ -67,12 +55,6 @@ namespace UnityEngine.Events
         }
 
         protected void AddCall(Delegate call) { if (call != null) m_runtime.Add(call); }
-        protected void RemoveCall(Delegate call)
-        {
-            int i = m_runtime.FindIndex(d => d.Equals(call));
-            if (i >= 0) m_runtime.RemoveAt(i);
-        }
-        public void RemoveAllListeners() { m_runtime.Clear(); }
 
         protected Delegate[] InvokePersistent(object[] args)
         {
@@ -91,7 +73,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
         public void Invoke() { foreach (UnityAction d in InvokePersistent(new object[0])) d(); }
     }
 
@@ -99,7 +80,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> d in InvokePersistent(new object[] { arg0 })) d(arg0); }
     }
 
@@ -107,15 +87,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> d in InvokePersistent(new object[] { arg0, arg1 })) d(arg0, arg1); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> d in InvokePersistent(new object[] { arg0, arg1, arg2 })) d(arg0, arg1, arg2); }
     }
 }

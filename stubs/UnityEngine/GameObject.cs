@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+    public enum SendMessageOptions { RequireReceiver = 0 }
 
     public sealed class GameObject : Object
     {
@@ -17,7 +17,6 @@ namespace UnityEngine
         Transform m_transform;
         string m_tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Transform()) { }
         public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform())
         {
@@ -37,8 +36,6 @@ namespace UnityEngine
 
         public Transform transform { get { return m_transform; } }
         public GameObject gameObject { get { return this; } }
-        public Scene scene { get { return new Scene(m_scene); } }
-        public bool isStatic { get; set; }
         public int layer { get; set; }
         public string tag { get { return m_tag; } set { m_tag = value; } }
         public bool activeSelf { get { return m_activeSelf; } }
@@ -93,13 +90,6 @@ namespace UnityEngine
         {
             if (type == typeof(RectTransform)) return m_transform as RectTransform ?? ReplaceWithRectTransform();
             if (type == typeof(Transform)) return null;
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (rt != null && GetComponent(rt) == null) AddComponent(rt);
-                }
-            }
             if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null)
             {
                 Debug.LogWarning("Can't add component '" + type.Name + "' to " + name + " because such a component is already added.");
@@ -123,12 +113,6 @@ namespace UnityEngine
             foreach (var c in m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in m_components) if (c.GetType().Name == type && !c.m_destroyed) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 
         public T[] GetComponents<T>() { var l = new List<T>(); GetComponents(l); return l.ToArray(); }
         public void GetComponents<T>(List<T> results)
@@ -136,27 +120,16 @@ namespace UnityEngine
             results.Clear();
             foreach (var c in m_components) if (c is T t && !c.m_destroyed) results.Add(t);
         }
-        public Component[] GetComponents(Type type) { return Collect(type, this, false, false, false).ToArray(); }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             var l = new List<T>();
             Walk(m_transform, includeInactive, l, true);
             return l.Count > 0 ? l[0] : default(T);
         }
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            var l = Collect(type, this, true, includeInactive, true);
-            return l.Count > 0 ? l[0] : null;
-        }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); GetComponentsInChildren(includeInactive, l); return l.ToArray(); }
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); Walk(m_transform, includeInactive, results, false); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect(type, this, true, includeInactive, false).ToArray(); }
 
         public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
         public T GetComponentInParent<T>(bool includeInactive)
@@ -168,26 +141,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default(T);
-        }
-        public Component GetComponentInParent(Type type)
-        {
-            for (var t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!t.m_gameObject.activeInHierarchy) continue;
-                var c = t.m_gameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var l = new List<T>();
-            for (var t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!includeInactive && !t.m_gameObject.activeInHierarchy) continue;
-                foreach (var c in t.m_gameObject.m_components) if (c is T x && !c.m_destroyed) l.Add(x);
-            }
-            return l.ToArray();
         }
 
         // The object called on is always searched; below it, inactive objects only with includeInactive.
@@ -203,19 +156,6 @@ namespace UnityEngine
                 if (Walk(child, includeInactive, results, first, false)) return true;
             }
             return false;
-        }
-
-        static List<Component> Collect(Type type, GameObject go, bool children, bool includeInactive, bool first)
-        {
-            var all = new List<Component>();
-            if (children) Walk(go.m_transform, includeInactive, all, false);
-            else all.AddRange(go.m_components);
-            var l = new List<Component>();
-            foreach (var c in all)
-            {
-                if (type.IsInstanceOfType(c) && !c.m_destroyed) { l.Add(c); if (first) break; }
-            }
-            return l;
         }
 
         public static GameObject Find(string name)
@@ -239,22 +179,7 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var go in Engine.s_objects) if (!go.m_destroyed && go.activeInHierarchy && go.m_tag == tag) return go;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var l = new List<GameObject>();
-            foreach (var go in Engine.s_objects) if (!go.m_destroyed && go.activeInHierarchy && go.m_tag == tag) l.Add(go);
-            return l.ToArray();
-        }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -266,11 +191,6 @@ namespace UnityEngine
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var mb in GetComponentsInChildren<MonoBehaviour>()) Engine.SendMessage(mb, methodName, value);
         }
 
         internal override void DestroyNow() { Engine.DestroyGameObject(this); }

@@ -31,27 +31,14 @@ namespace UnityEngine
         static void Set(string key, JToken value) { Values[key] = value; Save(); }
 
         public static void SetInt(string key, int value) { Set(key, new JValue(value)); }
-        public static void SetFloat(string key, float value) { Set(key, new JValue(value)); }
-        public static void SetString(string key, string value) { Set(key, new JValue(value)); }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
             return Values.TryGetValue(key, out var v) && v.Type == JTokenType.Integer ? v.Value<int>() : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out var v) && v.Type == JTokenType.Float ? v.Value<float>() : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return Values.TryGetValue(key, out var v) && v.Type == JTokenType.String ? v.Value<string>() : defaultValue;
-        }
-
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()
         {

@@ -3,11 +3,7 @@ namespace UnityEngine
 {
     public enum DrivenTransformProperties
     {
-        None = 0, All = -1, AnchoredPositionX = 2, AnchoredPositionY = 4, AnchoredPositionZ = 8, Rotation = 16,
-        ScaleX = 32, ScaleY = 64, ScaleZ = 128, AnchorMinX = 256, AnchorMinY = 512, AnchorMaxX = 1024, AnchorMaxY = 2048,
-        SizeDeltaX = 4096, SizeDeltaY = 8192, PivotX = 16384, PivotY = 32768,
-        AnchoredPosition = 6, AnchoredPosition3D = 14, Scale = 224, AnchorMin = 768, AnchorMax = 3072, Anchors = 3840,
-        SizeDelta = 12288, Pivot = 49152
+        SizeDeltaX = 4096, SizeDeltaY = 8192
     }
 
     public sealed class RectTransform : Transform
@@ -79,28 +75,6 @@ namespace UnityEngine
             set { m_anchoredPosition = value; m_localPosition.z = value.z; }
         }
 
-        public Vector2 offsetMin
-        {
-            get { return m_anchoredPosition - Vector2.Scale(m_sizeDelta, m_pivot); }
-            set
-            {
-                Vector2 d = value - offsetMin;
-                m_anchoredPosition += Vector2.Scale(d, Vector2.one - m_pivot);
-                sizeDelta = m_sizeDelta - d;
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get { return m_anchoredPosition + Vector2.Scale(m_sizeDelta, Vector2.one - m_pivot); }
-            set
-            {
-                Vector2 d = value - offsetMax;
-                m_anchoredPosition += Vector2.Scale(d, m_pivot);
-                sizeDelta = m_sizeDelta + d;
-            }
-        }
-
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
             int i = (int)axis;
@@ -130,14 +104,6 @@ namespace UnityEngine
             corners[2] = new Vector3(r.xMax, r.yMax, 0f);
             corners[3] = new Vector3(r.xMax, r.yMin, 0f);
         }
-
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            GetLocalCorners(corners);
-            for (int i = 0; i < 4; i++) corners[i] = TransformPoint(corners[i]);
-        }
-
-        public void ForceUpdateRectTransforms() { }
 
         // The engine tells the components of a resized rect, and of the children stretched with it.
         void Changed()

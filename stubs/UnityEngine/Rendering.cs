@@ -3,28 +3,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum SpriteMeshType { FullRect = 0, Tight = 1 }
-    public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
 
     public sealed class Camera : Behaviour
     {
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         float m_aspect = -1f;
         public float aspect { get { return m_aspect > 0f ? m_aspect : pixelWidth / (float)pixelHeight; } set { m_aspect = value; } }
-        public void ResetAspect() { m_aspect = -1f; }
         public int pixelWidth { get { return (int)(Screen.width * rect.width); } }
         public int pixelHeight { get { return (int)(Screen.height * rect.height); } }
         public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, pixelWidth, pixelHeight); } }
@@ -43,20 +29,6 @@ namespace UnityEngine
                     if (first == null) first = cam;
                 }
                 return first;
-            }
-        }
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                var l = new List<Camera>();
-                foreach (var go in Engine.s_objects)
-                {
-                    var cam = go.m_destroyed || !go.activeInHierarchy ? null : go.GetComponent<Camera>();
-                    if (cam != null && cam.enabled) l.Add(cam);
-                }
-                return l.ToArray();
             }
         }
 
@@ -95,11 +67,6 @@ namespace UnityEngine
     {
         Material m_material;
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
-        public Material sharedMaterial { get { return m_material; } set { m_material = value; } }
         public Material material
         {
             get
@@ -110,36 +77,12 @@ namespace UnityEngine
             }
             set { m_material = value; }
         }
-        public Material[] materials { get { return new[] { material }; } set { m_material = value.Length > 0 ? value[0] : null; } }
-        public Material[] sharedMaterials { get { return new[] { m_material }; } set { m_material = value.Length > 0 ? value[0] : null; } }
-        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-        public SpriteDrawMode drawMode { get; set; }
-        Vector2 m_size = Vector2.one;
-        public Vector2 size
-        {
-            get { return drawMode == SpriteDrawMode.Simple && sprite != null ? (Vector2)sprite.bounds.size : m_size; }
-            set { m_size = value; }
-        }
-
-        public override Bounds bounds
-        {
-            get
-            {
-                if (sprite == null) return new Bounds(transform.position, Vector3.zero);
-                Bounds b = sprite.bounds;
-                Vector3 s = transform.lossyScale;
-                Vector3 size = Vector3.Scale(b.size, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
-                return new Bounds(transform.TransformPoint(b.center), size);
-            }
-        }
     }
 
     public sealed class MeshRenderer : Renderer { }
@@ -147,45 +90,18 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get { return sharedMesh ?? (sharedMesh = new Mesh()); } set { sharedMesh = value; } }
-    }
-
-    public sealed class LineRenderer : Renderer
-    {
-        Vector3[] m_positions = new Vector3[0];
-        public int positionCount { get { return m_positions.Length; } set { System.Array.Resize(ref m_positions, value); } }
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public bool useWorldSpace { get; set; } = true;
-        public void SetPosition(int index, Vector3 position) { m_positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_positions[index]; }
-        public void SetPositions(Vector3[] positions) { m_positions = (Vector3[])positions.Clone(); }
-    }
-
-    public sealed class TrailRenderer : Renderer
-    {
-        public float time { get; set; } = 5f;
-        public bool emitting { get; set; } = true;
-        public void Clear() { }
     }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     // No pixels are kept: only the size matters to the code (the art is missing).
     public sealed class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
-
-        public static Texture2D whiteTexture { get { return new Texture2D(4, 4) { name = "white" }; } }
 
         public bool LoadImage(byte[] data)
         {
@@ -194,20 +110,14 @@ namespace UnityEngine
             height = h;
             return true;
         }
-
-        public void Apply() { }
-        public void SetPixel(int x, int y, Color color) { }
-        public Color GetPixel(int x, int y) { return Color.white; }
     }
 
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
-        public Vector4 border { get; private set; }
 
         public Bounds bounds
         {
@@ -228,19 +138,11 @@ namespace UnityEngine
                 pivot = Vector2.Scale(pivot, rect.size), name = texture != null ? texture.name : ""
             };
         }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
-        {
-            var s = Create(texture, rect, pivot, pixelsPerUnit);
-            s.border = border;
-            return s;
-        }
     }
 
     public sealed class Shader : Object
     {
         static readonly Dictionary<string, int> s_ids = new Dictionary<string, int>();
-
-        public static Shader Find(string name) { return new Shader { name = name }; }
 
         public static int PropertyToID(string name)
         {
@@ -263,26 +165,16 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 2000;
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
 
         T Get<T>(int id, T fallback) { return m_props.TryGetValue(id, out var v) && v is T t ? t : fallback; }
 
-        public bool HasProperty(string name) { return m_props.ContainsKey(Shader.PropertyToID(name)); }
         public void SetFloat(int id, float value) { m_props[id] = value; }
-        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
-        public float GetFloat(int id) { return Get(id, 0f); }
-        public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
-        public void SetInt(string name, int value) { SetFloat(name, value); }
         public void SetColor(int id, Color value) { m_props[id] = value; }
         public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
         public Color GetColor(int id) { return Get(id, Color.white); }
         public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
-        public void SetVector(string name, Vector4 value) { m_props[Shader.PropertyToID(name)] = value; }
-        public Vector4 GetVector(string name) { return Get(Shader.PropertyToID(name), Vector4.zero); }
         public void SetTexture(int id, Texture value) { m_props[id] = value; }
         public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
         public Texture GetTexture(int id) { return Get<Texture>(id, null); }
@@ -294,22 +186,12 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
         public Vector3[] normals { get; private set; } = new Vector3[0];
-        public Bounds bounds { get; private set; }
 
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
         public void RecalculateNormals()
         {
             normals = new Vector3[vertices.Length];
             for (int i = 0; i < normals.Length; i++) normals[i] = Vector3.back;
-        }
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = new Bounds(); return; }
-            var b = new Bounds(vertices[0], Vector3.zero);
-            foreach (var v in vertices) b.Encapsulate(v);
-            bounds = b;
         }
     }
 
@@ -317,10 +199,7 @@ namespace UnityEngine
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
     }
 
     // Reads the pixel size from a PNG or JPEG header (no decoding).

@@ -15,20 +15,15 @@ namespace UnityEngine
             Engine.Call(so, "OnEnable");
             return so;
         }
-
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 
     public class TextAsset : Object
     {
         readonly byte[] m_bytes;
 
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_bytes = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { m_bytes = bytes; }
 
         public string text { get { return System.Text.Encoding.UTF8.GetString(m_bytes).TrimStart('\uFEFF'); } }
-        public byte[] bytes { get { return m_bytes; } }
         public override string ToString() { return text; }
     }
 
@@ -41,7 +36,6 @@ namespace UnityEngine
         internal static void Reset() { s_cache.Clear(); }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         public static Object Load(string path, Type type)
         {
@@ -94,36 +88,6 @@ namespace UnityEngine
             else o = (Object)Activator.CreateInstance(type, true);
             o.name = name;
             return o;
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var list = new List<T>();
-            string dir = Path.Combine(s_root, path);
-            if (Directory.Exists(dir))
-            {
-                foreach (var f in Directory.GetFiles(dir))
-                {
-                    string rel = Path.Combine(path, Path.GetFileNameWithoutExtension(f)).Replace('\\', '/');
-                    if (Load(rel, typeof(T)) is T t && !list.Contains(t)) list.Add(t);
-                }
-            }
-            return list.ToArray();
-        }
-
-        public static Object[] LoadAll(string path, Type type)
-        {
-            var list = new List<Object>();
-            foreach (var o in LoadAll<Object>(path)) if (type.IsInstanceOfType(o)) list.Add(o);
-            return list.ToArray();
-        }
-
-        public static void UnloadAsset(Object asset) { }
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
         }
     }
 }

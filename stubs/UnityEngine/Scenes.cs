@@ -22,12 +22,8 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { m_data = data; }
 
         public string name { get { return m_data?.name; } }
-        public string path { get { return m_data == null ? null : "Assets/Scenes/" + m_data.name + ".unity"; } }
-        public int buildIndex { get { return m_data?.buildIndex ?? -1; } }
         public bool isLoaded { get { return m_data != null && m_data.isLoaded; } }
         public int handle { get { return m_data?.handle ?? 0; } }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-        public bool IsValid() { return m_data != null; }
 
         public GameObject[] GetRootGameObjects()
         {
@@ -39,8 +35,6 @@ namespace UnityEngine.SceneManagement
             return list.ToArray();
         }
 
-        public static bool operator ==(Scene a, Scene b) { return a.m_data == b.m_data; }
-        public static bool operator !=(Scene a, Scene b) { return a.m_data != b.m_data; }
         public bool Equals(Scene o) { return m_data == o.m_data; }
         public override bool Equals(object o) { return o is Scene s && Equals(s); }
         public override int GetHashCode() { return handle; }
@@ -94,7 +88,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static int sceneCount { get { return s_loaded.Count; } }
-        public static Scene GetActiveScene() { return new Scene(s_active); }
         public static Scene GetSceneAt(int index) { return new Scene(s_loaded[index]); }
         public static Scene GetSceneByName(string name)
         {
@@ -102,20 +95,10 @@ namespace UnityEngine.SceneManagement
             return default(Scene);
         }
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            var old = s_active;
-            s_active = scene.m_data;
-            activeSceneChanged?.Invoke(new Scene(old), scene);
-            return true;
-        }
-
         // Loading takes place at the start of the next frame, as in the engine.
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             if (Engine.SceneBuilder(sceneName) == null)

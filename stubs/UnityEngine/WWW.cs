@@ -20,11 +20,8 @@ namespace UnityEngine
 
         public string url { get; private set; }
         public bool isDone { get; private set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public string error { get; private set; }
         public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
-        public byte[] bytes { get { return m_bytes ?? new byte[0]; } }
-        public string text { get { return m_bytes == null ? "" : System.Text.Encoding.UTF8.GetString(m_bytes); } }
         public override bool keepWaiting { get { return !isDone; } }
 
         // A blank texture of the image's size (read from its header), 8 x 8 when that cannot be read.
@@ -38,7 +35,6 @@ namespace UnityEngine
             }
         }
 
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
         public void Dispose() { }
     }
 }

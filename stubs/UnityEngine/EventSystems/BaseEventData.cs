@@ -9,12 +9,5 @@ namespace UnityEngine.EventSystems
 		}
 
 		public EventSystem eventSystem { get; private set; }
-
-		public bool used { get; private set; }
-
-		public void Use()
-		{
-			used = true;
-		}
 	}
 }

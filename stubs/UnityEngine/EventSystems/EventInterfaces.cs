@@ -40,6 +40,5 @@ namespace UnityEngine.EventSystems
 
 	public interface IScrollHandler : IEventSystemHandler
 	{
-		void OnScroll(PointerEventData eventData);
 	}
 }

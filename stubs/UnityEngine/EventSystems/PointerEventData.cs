@@ -6,8 +6,7 @@ namespace UnityEngine.EventSystems
 		public enum InputButton
 		{
 			Left = 0,
-			Right = 1,
-			Middle = 2
+
 		}
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
@@ -22,8 +21,6 @@ namespace UnityEngine.EventSystems
 		public int clickCount { get; set; }
 		public bool useDragThreshold { get; set; }
 		public bool dragging { get; set; }
-		public GameObject pointerPress { get; set; }
-		public GameObject pointerDrag { get; set; }
 		// Unity takes these from the raycaster that hit the object; here whoever sends the event fills them in.
 		public Camera enterEventCamera { get; set; }
 		public Camera pressEventCamera { get; set; }

@@ -18,10 +18,6 @@ namespace UnityEngine
             return s;
         }
 
-        public static State state { get { return s_state; } set { s_state = value; } }
-
-        public static void InitState(int seed) { s_state = Seeded(seed); }
-
         static uint Next()
         {
             uint t = s_state.s0 ^ (s_state.s0 << 11);
@@ -40,25 +36,5 @@ namespace UnityEngine
             if (max < min) return min - (int)(Next() % (uint)(min - max));
             return min + (int)(Next() % (uint)(max - min));
         }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r);
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1f, 1f), a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(1f - z * z);
-                return new Vector3(Mathf.Cos(a) * r, Mathf.Sin(a) * r, z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
     }
 }

@@ -19,10 +19,8 @@ namespace UnityEngine
         internal AndroidJavaObject(Native.NativeClass nativeClass) { m_class = nativeClass; }
 
         public void Call(string methodName, params object[] args) { m_class.Dispatch(methodName, args); }
-        public T Call<T>(string methodName, params object[] args) { return Native.NativeClass.Convert<T>(m_class.Dispatch(methodName, args)); }
         public void CallStatic(string methodName, params object[] args) { m_class.Dispatch(methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return Native.NativeClass.Convert<T>(m_class.Dispatch(methodName, args)); }
-        public T Get<T>(string fieldName) { return Native.NativeClass.Convert<T>(m_class.GetField(fieldName)); }
         public T GetStatic<T>(string fieldName) { return Native.NativeClass.Convert<T>(m_class.GetField(fieldName)); }
         public void Dispose() { }
     }

@@ -13,9 +13,6 @@ namespace UnityEngine.Native
         public abstract string ClassName { get; }
         protected abstract string LogTag { get; }
 
-        // Every call received, as "method arg1 arg2".
-        public IReadOnlyList<string> Calls { get { return m_calls; } }
-        public string LastCall { get { return m_calls.Count > 0 ? m_calls[m_calls.Count - 1] : null; } }
         public int Count(string method)
         {
             int n = 0;

@@ -26,21 +26,6 @@ namespace UnityEngine
         public Vector2 offset { get { return m_offset; } set { m_offset = value; } }
         public PhysicsMaterial2D sharedMaterial { get { return m_material; } set { m_material = value; } }
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
-        public Bounds bounds
-        {
-            get
-            {
-                Refresh();
-                return new Bounds((Vector3)((m_min + m_max) * 0.5f) + new Vector3(0f, 0f, transform.position.z), m_max - m_min);
-            }
-        }
-
-        public bool OverlapPoint(Vector2 point)
-        {
-            Refresh();
-            Physics2D.Closest(this, point, out bool inside);
-            return inside;
-        }
 
         // In the world: not destroyed, not an asset, enabled and active.
         internal bool Live
@@ -70,8 +55,6 @@ namespace UnityEngine
     public class CircleCollider2D : Collider2D
     {
         float m_circleRadius = 0.5f;
-
-        public float radius { get { return m_circleRadius; } set { m_circleRadius = value; } }
 
         internal override void Refresh()
         {
@@ -103,7 +86,6 @@ namespace UnityEngine
         Vector2[] m_edgePoints = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
 
         public Vector2[] points { get { return (Vector2[])m_edgePoints.Clone(); } set { m_edgePoints = (Vector2[])value.Clone(); } }
-        public int pointCount { get { return m_edgePoints.Length; } }
 
         internal override void Refresh() { SetPoints(m_edgePoints, false); }
     }

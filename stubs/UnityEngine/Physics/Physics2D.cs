@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public static class Physics2D
     {
-        public const int AllLayers = -1;
         public const int DefaultRaycastLayers = -5;
         const float k_contactSlop = 0.01f;
 
@@ -28,12 +27,6 @@ namespace UnityEngine
             Array.Clear(s_ignoreMasks, 0, s_ignoreMasks.Length);
             s_contacts.Clear();
             s_touched.Clear();
-        }
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore) { s_ignoreMasks[layer1] |= 1 << layer2; s_ignoreMasks[layer2] |= 1 << layer1; }
-            else { s_ignoreMasks[layer1] &= ~(1 << layer2); s_ignoreMasks[layer2] &= ~(1 << layer1); }
         }
 
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (s_ignoreMasks[layer1] & (1 << layer2)) != 0; }
@@ -212,16 +205,6 @@ namespace UnityEngine
             int count = Math.Min(hits.Count, results.Length);
             for (int i = 0; i < count; i++) results[i] = hits[i];
             return count;
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-        {
-            foreach (var c in Candidates(layerMask))
-            {
-                Closest(c, point, out bool inside);
-                if (inside) return c;
-            }
-            return null;
         }
 
         // ---- geometry on the world shapes ----

@@ -41,14 +41,9 @@ namespace UnityEngine
             set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         }
         public bool simulated { get { return m_simulated; } set { m_simulated = value; } }
-        public float mass { get { return m_mass; } set { m_mass = value; } }
-        public float gravityScale { get { return m_gravityScale; } set { m_gravityScale = value; } }
-        public float drag { get { return m_drag; } set { m_drag = value; } }
-        public float angularDrag { get { return m_angularDrag; } set { m_angularDrag = value; } }
         public Vector2 velocity { get { return m_velocity; } set { m_velocity = value; } }
         // Degrees per second.
         public float angularVelocity { get { return m_angularVelocity; } set { m_angularVelocity = value; } }
-        public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {

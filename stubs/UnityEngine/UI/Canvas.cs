@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public enum RenderMode
 	{
-		ScreenSpaceOverlay = 0,
-		ScreenSpaceCamera = 1,
 		WorldSpace = 2
 	}
 
@@ -12,31 +10,17 @@ namespace UnityEngine
 	{
 		[SerializeField] private RenderMode m_RenderMode;
 		[SerializeField] private Camera m_Camera;
-		[SerializeField] private int m_SortingOrder;
 		[SerializeField] private string m_SortingLayerName = "Default";
-		[SerializeField] private bool m_OverrideSorting;
 		private float m_ScaleFactor = 1f;
 
 		public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; } }
 		public Camera worldCamera { get { return m_Camera; } set { m_Camera = value; } }
-		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 		public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
-		public bool overrideSorting { get { return m_OverrideSorting; } set { m_OverrideSorting = value; } }
 		public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = value; } }
 
 		public bool isRootCanvas
 		{
 			get { return ParentCanvas(this) == null; }
-		}
-
-		public Canvas rootCanvas
-		{
-			get {
-				Canvas root = this;
-				for (Canvas parent = ParentCanvas(root); parent != null; parent = ParentCanvas(parent))
-					root = parent;
-				return root;
-			}
 		}
 
 		// The nearest enabled canvas above this one's object.

@@ -16,11 +16,6 @@ namespace UnityEngine.UI
 		[SerializeField] private Vector2 m_ReferenceResolution = new Vector2(800, 600);
 		[SerializeField] private float m_MatchWidthOrHeight;
 
-		public ScaleMode uiScaleMode { get { return m_UiScaleMode; } set { m_UiScaleMode = value; } }
-		public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = Mathf.Max(0.01f, value); } }
-		public Vector2 referenceResolution { get { return m_ReferenceResolution; } set { m_ReferenceResolution = value; } }
-		public float matchWidthOrHeight { get { return m_MatchWidthOrHeight; } set { m_MatchWidthOrHeight = Mathf.Clamp01(value); } }
-
 		protected override void OnEnable()
 		{
 			base.OnEnable();

@@ -5,9 +5,7 @@ namespace UnityEngine.UI
 {
 	public abstract class Graphic : UIBehaviour
 	{
-		[SerializeField] protected Material m_Material;
 		[SerializeField] private Color m_Color = Color.white;
-		[SerializeField] private bool m_RaycastTarget = true;
 
 		private RectTransform m_RectTransform;
 
@@ -22,29 +20,12 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
-
-		public virtual Material material { get { return m_Material; } set { m_Material = value; } }
-
 		public RectTransform rectTransform
 		{
 			get {
 				if (ReferenceEquals(m_RectTransform, null))
 					m_RectTransform = transform as RectTransform;
 				return m_RectTransform;
-			}
-		}
-
-		// The nearest enabled canvas at or above this object.
-		public Canvas canvas
-		{
-			get {
-				for (Transform t = transform; t != null; t = t.parent) {
-					Canvas c = t.GetComponent<Canvas>();
-					if (c != null && c.enabled)
-						return c;
-				}
-				return null;
 			}
 		}
 
@@ -84,8 +65,5 @@ namespace UnityEngine.UI
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		[SerializeField] private bool m_Maskable = true;
-
-		public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
 	}
 }

@@ -17,11 +17,6 @@ namespace UnityEngine.UI
 		[SerializeField] protected Constraint m_Constraint = Constraint.Flexible;
 		[SerializeField] protected int m_ConstraintCount = 2;
 
-		public Vector2 cellSize { get { return m_CellSize; } set { SetProperty(ref m_CellSize, value); } }
-		public Vector2 spacing { get { return m_Spacing; } set { SetProperty(ref m_Spacing, value); } }
-		public Constraint constraint { get { return m_Constraint; } set { SetProperty(ref m_Constraint, value); } }
-		public int constraintCount { get { return m_ConstraintCount; } set { SetProperty(ref m_ConstraintCount, Mathf.Max(1, value)); } }
-
 		public override void CalculateLayoutInputHorizontal()
 		{
 			base.CalculateLayoutInputHorizontal();

@@ -11,12 +11,6 @@ namespace UnityEngine.UI
 		[SerializeField] protected bool m_ChildControlWidth = true;
 		[SerializeField] protected bool m_ChildControlHeight = true;
 
-		public float spacing { get { return m_Spacing; } set { SetProperty(ref m_Spacing, value); } }
-		public bool childForceExpandWidth { get { return m_ChildForceExpandWidth; } set { SetProperty(ref m_ChildForceExpandWidth, value); } }
-		public bool childForceExpandHeight { get { return m_ChildForceExpandHeight; } set { SetProperty(ref m_ChildForceExpandHeight, value); } }
-		public bool childControlWidth { get { return m_ChildControlWidth; } set { SetProperty(ref m_ChildControlWidth, value); } }
-		public bool childControlHeight { get { return m_ChildControlHeight; } set { SetProperty(ref m_ChildControlHeight, value); } }
-
 		// A child whose size the group does not control counts with its current size and no flexibility;
 		// force expand makes every child at least flexible 1.
 		private void GetChildSizes(RectTransform child, int axis, out float min, out float preferred, out float flexible)

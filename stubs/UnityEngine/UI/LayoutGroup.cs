@@ -18,7 +18,6 @@ namespace UnityEngine.UI
 		private readonly List<RectTransform> m_RectChildren = new List<RectTransform>();
 
 		public RectOffset padding { get { return m_Padding; } set { SetProperty(ref m_Padding, value); } }
-		public TextAnchor childAlignment { get { return m_ChildAlignment; } set { SetProperty(ref m_ChildAlignment, value); } }
 
 		protected RectTransform rectTransform
 		{

@@ -23,18 +23,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public int fontSize
-		{
-			get { return m_FontSize; }
-			set {
-				if (m_FontSize == value)
-					return;
-				m_FontSize = value;
-				SetVerticesDirty();
-				SetLayoutDirty();
-			}
-		}
-
 		public virtual void CalculateLayoutInputHorizontal() { }
 		public virtual void CalculateLayoutInputVertical() { }
 
