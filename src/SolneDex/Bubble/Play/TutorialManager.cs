@@ -11,12 +11,6 @@ namespace SolneDex.Bubble.Play
 
             public TutorialType Type { get; private set; }
 
-            public Tutorial(TutorialManager manager, TutorialType type)
-            {
-                m_manager = manager;
-                Type = type;
-            }
-
             public void StopTutorial()
             {
                 if (m_manager.m_curTutorial == this)
@@ -27,11 +21,5 @@ namespace SolneDex.Bubble.Play
         }
 
         public Tutorial m_curTutorial { get; private set; }
-
-        public Tutorial StartTutorial(TutorialType type)
-        {
-            m_curTutorial = new Tutorial(this, type);
-            return m_curTutorial;
-        }
     }
 }
