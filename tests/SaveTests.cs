@@ -1,6 +1,7 @@
 using SolneDex.Bubble;
 using SolneDex.Bubble.Audio;
 using SolneDex.Bubble.Level;
+using UnityEngine.Native;
 using Xunit;
 
 namespace Tests
@@ -18,7 +19,7 @@ namespace Tests
                 Singleton<GameDataManager>.Instance.SetInt("RecordPlayVideoCount", 4);
                 Player.Instance.m_combatHistory.AddCombatInfo(1, CombatHistory.ResultType.Victory, 30);
                 Player.Instance.m_inventory.AddItem(GameItem.Type.FireBubble, 2);
-                Singleton<LevelManager>.Instance.UnLockLevel(2, 0);
+                Singleton<LevelManager>.Instance.UnLockLevel(4, 0);
             }
             using var second = new GameRun(dir);
             second.Do("wait 3");
@@ -26,7 +27,8 @@ namespace Tests
             Assert.Equal(4, Player.Instance.GetContinuePlayVideoCount());
             Assert.Single(Player.Instance.m_combatHistory.m_combatInfoList);
             Assert.Equal(2, Player.Instance.m_inventory.GetItemCount(GameItem.Type.FireBubble));
-            Assert.Equal(2, Singleton<LevelManager>.Instance.m_lastUnlockLevelName);
+            Assert.Equal(4, Singleton<LevelManager>.Instance.m_lastUnlockLevelName);
+            Assert.True(NativeServices.Get<AdNetwork>().BannerShown);
             System.IO.Directory.Delete(dir, true);
         }
     }
