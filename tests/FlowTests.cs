@@ -89,5 +89,22 @@ namespace Tests
             run.Do("click Continue", "wait 1");
             Assert.Contains("text LevelName: Level 2", run.Screen());
         }
+    
+        [Fact]
+        public void WinningAnEpisodesLastLevelUnlocksTheFreeNextEpisode()
+        {
+            using var run = new GameRun();
+            run.Do("wait 3");
+            var lm = Singleton<LevelManager>.Instance;
+            lm.UnLockLevel(6, 0);
+            lm.UpdateLevelStatus(6, GameResultType.Win, 800, 1);
+            PlayerPrefs.SetInt("PlayWinLevelName", 6);
+            CachedMonoBehavior<SceneManager>.Instance.LoadScene(SceneInfo.Type.Level, null);
+            run.Do("wait 8");
+            Assert.True(lm.GetEpisodeInfo(2).m_episodeStatus.m_isUnlock);
+            Assert.Equal(7, lm.m_lastUnlockLevelName);
+            Assert.False(PlayerPrefs.HasKey("PlayWinLevelName"));
+            Assert.DoesNotContain("LevelName", run.Screen());
+        }
     }
 }
