@@ -12,6 +12,7 @@ namespace Host
             Engine.RegisterScene("Kernel", KernelScene.Build);
             Engine.RegisterScene("MainMenu", MainMenuScene.Build);
             Engine.RegisterScene("Level", LevelSceneBuilder.Build);
+            Engine.RegisterScene("GamePlay", GamePlaySceneBuilder.Build);
         }
     }
 }

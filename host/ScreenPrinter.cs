@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using SolneDex.Bubble;
 using SolneDex.Bubble.LevelSceneNS;
 using SolneDex.Bubble.LevelSceneNS.Map;
+using SolneDex.Bubble.Play;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -29,8 +31,63 @@ namespace Host
             {
                 Walk(root.transform, 0, sb);
             }
+            if (GamePlayScene.Instance != null)
+            {
+                PrintGame(sb);
+            }
             sb.AppendLine("==");
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// The board row by row (column, type unless regular, colour, screen x; the row's screen y), the ammo with the
+        /// slots' screen positions, the shots left, the falling bubbles and, while aiming, where the guide ends.
+        /// </summary>
+        static void PrintGame(StringBuilder sb)
+        {
+            Camera camera = GamePlayScene.Instance.mainCamera;
+            string Px(Vector3 world)
+            {
+                Vector3 p = camera.WorldToScreenPoint(world);
+                return "(" + Mathf.RoundToInt(p.x) + "," + Mathf.RoundToInt(p.y) + ")";
+            }
+            string Name(BubbleEntity b)
+            {
+                string type = b.m_bubbleType == BubbleType.Type.RegularBubble ? "" : b.m_bubbleType.ToString().Replace("Bubble", "") + " ";
+                return (type + (b.m_bubbleColor == BubbleColor.Color.None ? "" : b.m_bubbleColor.ToString())).Trim();
+            }
+            GameLevel level = CachedMonoBehavior<GameLevel>.Instance;
+            sb.AppendLine("board:");
+            Vector3 At(BubbleEntity b)
+            {
+                return camera.WorldToScreenPoint(level.CubicToWorldPosition(GameUtil.OffsetPointToHexPoint(b.m_gridSpace.m_offsetPoint)));
+            }
+            foreach (var row in level.m_bubbleLists.Where(b => b.m_gridSpace != null)
+                .GroupBy(b => b.m_gridSpace.m_offsetPoint.y).OrderByDescending(g => g.Key))
+            {
+                var cells = row.OrderBy(b => b.m_gridSpace.m_offsetPoint.x)
+                    .Select(b => b.m_gridSpace.m_offsetPoint.x + " " + Name(b) + " @" + Mathf.RoundToInt(At(b).x) + (b.IsAttachedAndVisible ? "" : " hidden"));
+                float y = At(row.First()).y;
+                sb.AppendLine("  row " + row.Key + " y " + Mathf.RoundToInt(y) + ": " + string.Join(", ", cells));
+            }
+            BubbleShooterManager shooter = GamePlayScene.Instance.bubbleShooter;
+            var slots = shooter.GetComponentsInChildren<BaseAmmoSlot>().OrderBy(s => s.m_order)
+                .Select(s => (s.m_bubble != null ? Name(s.m_bubble) : "empty") + " at " + Px(s.m_position));
+            sb.AppendLine("ammo: " + string.Join(", next ", slots) + "; shots left " + shooter.GetBubbleQueueCount());
+            int falling = level.m_bubbleLists.Count(b => b.m_isDropping) + Object.FindObjectsOfType(typeof(BubbleGraphic)).Cast<BubbleGraphic>()
+                .Count(g => g.m_bubbleEntity != null && g.m_bubbleEntity.m_isDropping && !g.m_bubbleEntity.m_isAttachedToGrid);
+            if (falling > 0)
+            {
+                sb.AppendLine("falling: " + falling);
+            }
+            BaseBubbleTurret turret = shooter.m_bubbleTurret;
+            var guide = CachedMonoBehavior<ShooterIndicator>.Instance.keyPoint;
+            if (turret.m_isDraging && turret.m_isValidDrag && guide.Count > 1)
+            {
+                Vector2 end = guide[guide.Count - 1];
+                Vector2Int cell = GameUtil.HexPointToOffsetPoint(level.WorldPositionToCubic(end));
+                sb.AppendLine("aim: guide " + string.Join(" -> ", guide.Select(p => Px(p))) + ", ends near cell " + cell.x + "," + cell.y);
+            }
         }
 
         static void Walk(Transform t, int depth, StringBuilder sb)

@@ -67,6 +67,18 @@ namespace Host
                     "m_descText", Tmp("Desc", p.transform));
                 return next;
             });
+            for (var t = UIPopupNameType.Toturial1; t <= UIPopupNameType.Toturial7; t++)
+            {
+                string title = "Tutorial " + (t - UIPopupNameType.Toturial1 + 1);
+                Prefab(t, p =>
+                {
+                    Label("Title", p.transform, title);
+                    Img("Picture", p.transform);
+                    Button ok = Button("GotIt", p.transform, "Got it");
+                    ok.onClick.AddPersistentListener(p, "Hide");
+                    return ok;
+                });
+            }
             Set(ui, "m_popupPrefabs", list);
         }
 

@@ -29,6 +29,12 @@ namespace UnityEngine
             s_touched.Clear();
         }
 
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { s_ignoreMasks[layer1] |= 1 << layer2; s_ignoreMasks[layer2] |= 1 << layer1; }
+            else { s_ignoreMasks[layer1] &= ~(1 << layer2); s_ignoreMasks[layer2] &= ~(1 << layer1); }
+        }
+
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (s_ignoreMasks[layer1] & (1 << layer2)) != 0; }
 
         static bool Ignored(Collider2D a, Collider2D b) { return GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer); }

@@ -27,6 +27,8 @@ namespace SolneDex.Bubble.Play
             m_type = levelDef.m_targetType;
             m_curCollectionCount = 0;
             m_maxCollectionCount = levelDef.targetCount;
+            // Told first, so the target's widget has subscribed before the counts are sent.
+            GameEvent.OnGameTargetSetup(this);
             if (m_onMaxCollectionCountChangeEvent != null)
             {
                 m_onMaxCollectionCountChangeEvent(m_maxCollectionCount);
@@ -35,7 +37,6 @@ namespace SolneDex.Bubble.Play
             {
                 m_onCurCollectionCountChangeEvent(m_curCollectionCount);
             }
-            GameEvent.OnGameTargetSetup(this);
         }
 
         public void OnCollectTarget()

@@ -15,7 +15,7 @@ namespace SolneDex.Bubble.Play
         };
 
         /// <summary>
-        /// Rows below the roof that also hold the bubbles up.
+        /// Rows above the roof that the hang search also covers; bubbles higher up are left alone.
         /// </summary>
         public int m_searchTopOffset { get; set; }
 
@@ -143,8 +143,8 @@ namespace SolneDex.Bubble.Play
         }
 
         /// <summary>
-        /// Drops every bubble no longer linked to the roof (or the m_searchTopOffset rows under it).
-        /// Returns true when some bubble started to fall.
+        /// Drops every bubble of the searched rows no longer linked to the roof row. Returns true when
+        /// some bubble started to fall.
         /// </summary>
         public bool UpdateHangBubble()
         {
@@ -153,10 +153,11 @@ namespace SolneDex.Bubble.Play
             {
                 return false;
             }
-            var holdHeight = GamePlayScene.Instance.m_gameLevel.m_roofRowHeight - m_searchTopOffset;
+            var holdHeight = GamePlayScene.Instance.m_gameLevel.m_roofRowHeight;
             var all = ListPool<BubbleEntity>.Get();
             ++m_searchId;
             GetAllBubbles(all);
+            all.RemoveAll(b => b.m_gridSpaceUI.m_minHeight > holdHeight + m_searchTopOffset);
 
             var id = ++m_searchId;
             var held = ListPool<BubbleEntity>.Get();

@@ -14,6 +14,8 @@ namespace SolneDex.Bubble.Play
         // Aims flatter than this many degrees above the horizontal are not valid.
         [SerializeField]
         private float _minAngle = 8f;
+        [SerializeField]
+        private UIBubbleQueueCount _queueCount;
 
         private BubbleShooterManager m_shooter;
         private ShooterIndicator m_indicator;
@@ -22,6 +24,12 @@ namespace SolneDex.Bubble.Play
         {
             m_shooter = this.FindObjectOfTypeInCache<BubbleShooterManager>();
             m_indicator = this.FindObjectOfTypeInCache<ShooterIndicator>();
+            GameEvent.m_onTurretQueueCountChangeEvent += _queueCount.UpdateCount;
+        }
+
+        void OnDestroy()
+        {
+            GameEvent.m_onTurretQueueCountChangeEvent -= _queueCount.UpdateCount;
         }
 
         public override Bounds GetLocalBounds()
