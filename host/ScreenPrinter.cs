@@ -86,7 +86,8 @@ namespace Host
             {
                 Vector2 end = guide[guide.Count - 1];
                 Vector2Int cell = GameUtil.HexPointToOffsetPoint(level.WorldPositionToCubic(end));
-                sb.AppendLine("aim: guide " + string.Join(" -> ", guide.Select(p => Px(p))) + ", ends near cell " + cell.x + "," + cell.y);
+                sb.AppendLine("aim: turret at " + Mathf.RoundToInt(turret.m_shooterAngle) + " degrees, guide " + string.Join(" -> ", guide.Select(p => Px(p)))
+                    + ", ends near cell " + cell.x + "," + cell.y);
             }
         }
 

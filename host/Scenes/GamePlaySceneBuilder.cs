@@ -166,7 +166,9 @@ namespace Host
             GameObject count = Go("ShotsLeft", turret.transform);
             count.transform.localPosition = new Vector3(1.2f, -0.5f);
             Add<UIBubbleQueueCount>(count, "_animation", Add<Animation>(count), "_queueCountText", Add<TextMeshPro>(count));
-            BubbleTurret bubbleTurret = Add<BubbleTurret>(turret, "_queueCount", count.GetComponent<UIBubbleQueueCount>());
+            GameObject barrel = Go("Barrel", turret.transform);
+            Add<SpriteRenderer>(barrel).sprite = Resources.Load<Sprite>("GamePlay/Barrel");
+            BubbleTurret bubbleTurret = Add<BubbleTurret>(turret, "_queueCount", count.GetComponent<UIBubbleQueueCount>(), "_barrelTr", barrel.transform);
 
             GameObject indicator = Go("ShooterIndicator");
             Add<ShooterIndicator>(indicator);

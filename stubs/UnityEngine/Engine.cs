@@ -126,12 +126,13 @@ namespace UnityEngine
             ProcessDestroys();
         }
 
-        // The app leaving: focus lost and paused, then OnApplicationQuit; the prefs are saved.
+        // The app leaving: focus lost and paused, then OnApplicationQuit; the prefs are saved and every object is destroyed.
         public static void Quit()
         {
             Focus(false);
             Broadcast("OnApplicationQuit", false);
             PlayerPrefs.Save();
+            foreach (var go in s_objects.ToArray()) if (!go.m_destroyed && go.transform.m_parent == null) DestroyGameObject(go);
         }
 
         // The app losing (false) or regaining (true) the focus, as on a phone going to the background and back.

@@ -13,10 +13,14 @@ namespace UnityEngine
 
     public class AndroidJavaObject : IDisposable
     {
-        internal readonly Native.NativeClass m_class;
+        readonly string m_className;
+        readonly Native.NativeClass m_object;
 
-        public AndroidJavaObject(string className, params object[] args) { m_class = Native.NativeServices.Resolve(className); }
-        internal AndroidJavaObject(Native.NativeClass nativeClass) { m_class = nativeClass; }
+        // A class is looked up at each call, so one the game keeps reaches the stand-in of a fresh device (Engine.Reset).
+        Native.NativeClass m_class { get { return m_object ?? Native.NativeServices.Resolve(m_className); } }
+
+        public AndroidJavaObject(string className, params object[] args) { m_className = className; Native.NativeServices.Resolve(className); }
+        internal AndroidJavaObject(Native.NativeClass nativeClass) { m_object = nativeClass; }
 
         public void Call(string methodName, params object[] args) { m_class.Dispatch(methodName, args); }
         public void CallStatic(string methodName, params object[] args) { m_class.Dispatch(methodName, args); }

@@ -16,6 +16,9 @@ namespace SolneDex.Bubble.Play
         private float _minAngle = 8f;
         [SerializeField]
         private UIBubbleQueueCount _queueCount;
+        // The cannon, turned along the aim.
+        [SerializeField]
+        private Transform _barrelTr;
 
         private BubbleShooterManager m_shooter;
         private ShooterIndicator m_indicator;
@@ -103,6 +106,7 @@ namespace SolneDex.Bubble.Play
             }
             _shooterDir = dir.normalized;
             m_shooterAngle = m_touchAngle;
+            _barrelTr.localRotation = Quaternion.Euler(0f, 0f, m_shooterAngle - 90f);
             m_indicator.Show(m_shooter.GetFirstSlotPosition(), _shooterDir, bubble.m_bubbleColor);
         }
 
