@@ -165,6 +165,24 @@ namespace Tests
         }
 
         [Fact]
+        public void TallBoardScrollsItsBottomRowToTheLimitAndBackDownAsItClears()
+        {
+            using var run = OpenLevel1();
+            LevelScroll scroll = GamePlayScene.Instance.m_levelScroll;
+            Board(Enumerable.Range(0, 14).Select(i => (5, -i, BubbleColor.Color.Blue)).ToArray());
+            run.Do("wait 3");
+            Assert.Equal(0, scroll.m_distanceToBottom, 2);
+            Assert.False(At(5, 0).IsAttachedAndVisible);
+            for (int row = -13; row <= -6; row++)
+            {
+                At(5, row).DestroyBubble();
+            }
+            run.Do("wait 3");
+            Assert.Equal(scroll.m_roofLimitedHeight, Level.RoofBubbleHeightWorld, 2);
+            Assert.True(At(5, 0).IsAttachedAndVisible);
+        }
+
+        [Fact]
         public void MetTargetStartsTheWinAndTheLastShotTheLose()
         {
             using (var run = OpenLevel1())
