@@ -102,7 +102,7 @@ namespace Host
             {
                 sb.Append(' ', depth * 2).AppendLine(line);
                 depth++;
-                if (t.GetComponent<Button>() != null || t.GetComponent<UIMapLevelItem>() != null)
+                if (t.GetComponent<Button>() != null || t.GetComponent<SolneDex.UI.InOut.UIButton>() != null || t.GetComponent<UIMapLevelItem>() != null)
                 {
                     return;
                 }
@@ -116,6 +116,10 @@ namespace Host
         static string Describe(GameObject go)
         {
             var button = go.GetComponent<Button>();
+            if (go.GetComponent<SolneDex.UI.InOut.UIButton>() != null)
+            {
+                return "button " + go.name + (Label(go) != go.name ? " \"" + Label(go) + "\"" : "");
+            }
             if (button != null && button.enabled)
             {
                 string label = Label(go);

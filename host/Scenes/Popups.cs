@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
+using SolneDex.Bubble.Audio;
 using SolneDex.Bubble.GameUI;
+using SolneDex.Bubble.GameUI.Win;
+using SolneDex.Bubble.Widget;
 using SolneDex.UI;
 using SolneDex.UI.InOut;
 using Spine.Unity;
@@ -67,6 +70,39 @@ namespace Host
                     "m_descText", Tmp("Desc", p.transform));
                 return next;
             });
+            Prefab(UIPopupNameType.Paused, p => Paused(p, ui.m_UICamera));
+            Prefab(UIPopupNameType.Surrender, p =>
+            {
+                Label("Message", p.transform, "Give up? The level counts as lost.");
+                Add<UISurrenderPopup>(p.gameObject, "m_okBtn", Button("Ok", p.transform, "Give up"));
+                return CloseButton(p);
+            });
+            Prefab(UIPopupNameType.Win, p => Win(p, ui.m_UICamera));
+            Prefab(UIPopupNameType.Lose, Lose);
+            Prefab(UIPopupNameType.HaveFun, p =>
+            {
+                Label("Message", p.transform, "Having fun? Rate the game!");
+                Add<UIRatePopup>(p.gameObject, "m_buttonFree", Button("Rate", p.transform, "Rate"));
+                return CloseButton(p);
+            });
+            Prefab(UIPopupNameType.RateSupplement, p =>
+            {
+                Label("Message", p.transform, "Rate the game for 5 more bubbles!");
+                GameObject bar = Ui("Countdown", p.transform);
+                GameObject fill = Ui("Fill", bar.transform);
+                Add<UIRateSupplementPopup>(p.gameObject,
+                    "m_buttonFree", Button("Rate", p.transform, "Rate"),
+                    "m_processBar", Add<UINormalProgressBar>(bar, "_backgroundImage", Img("Background", bar.transform),
+                        "_mask", Add<StarProgressBarMask>(fill, "_maskImage", Add<Image>(fill))));
+                return CloseButton(p);
+            });
+            Prefab(UIPopupNameType.FreeVideoSupplement, p =>
+            {
+                Label("Message", p.transform, "Watch a video for 5 more bubbles!");
+                Button close = Button("Close", p.transform, "Close");
+                Add<UIFreeVideoPopup>(p.gameObject, "m_buttonFree", Button("FreeVideo", p.transform, "Watch"), "m_buttonClose", close);
+                return close;
+            });
             for (var t = UIPopupNameType.Toturial1; t <= UIPopupNameType.Toturial7; t++)
             {
                 string title = "Tutorial " + (t - UIPopupNameType.Toturial1 + 1);
@@ -80,6 +116,116 @@ namespace Host
                 });
             }
             Set(ui, "m_popupPrefabs", list);
+        }
+
+        /// <summary>
+        /// A tappable UIButton (not a Button) showing its label.
+        /// </summary>
+        static UIButton TapButton(string name, Transform parent, string label)
+        {
+            GameObject go = Ui(name, parent);
+            Add<Image>(go);
+            Label("Text", go.transform, label);
+            return Add<UIButton>(go);
+        }
+
+        /// <summary>
+        /// The native ad's place in a popup panel.
+        /// </summary>
+        static void AdPlace(Transform panel)
+        {
+            GameObject ad = Ui("AdContainer", panel);
+            ((RectTransform)ad.transform).sizeDelta = new Vector2(560, 380);
+            Add<AdContainer>(ad);
+        }
+
+        /// <summary>
+        /// "Continue" closes the popup; Replay and Quit are on the panel with the native ad or on the plain one.
+        /// </summary>
+        static Button Paused(UIPopup popup, Camera uiCamera)
+        {
+            Label("Title", popup.transform, "Paused");
+            Button resume = Button("Continue", popup.transform, "Continue");
+            resume.onClick.AddPersistentListener(popup, "Hide");
+            GameObject native = Ui("NativeAdsPanel", popup.transform, false);
+            AdPlace(native.transform);
+            Add<UIPauseNativeAdsPopup>(native, "m_UIButton", TapButton("Quit", native.transform, "Quit"),
+                "m_buttonRetry", TapButton("Replay", native.transform, "Replay"), "m_uiCamera", uiCamera);
+            GameObject plain = Ui("PlainPanel", popup.transform, false);
+            Add<UIPauseNoneNativeAdsPopup>(plain, "m_UIButton", TapButton("Quit", plain.transform, "Quit"),
+                "m_buttonRetry", TapButton("Replay", plain.transform, "Replay"));
+            Add<UIPausedPopup>(popup.gameObject, "m_pauseNativeAdsPanel", native.GetComponent<UIPauseNativeAdsPopup>(),
+                "m_pauseNoneNativeAdsPanel", plain.GetComponent<UIPauseNoneNativeAdsPopup>());
+            return resume;
+        }
+
+        /// <summary>
+        /// Level, score and coins, the three stars that turn gold one after another, and Next; the panel with the native
+        /// ad, or the plain one that also shows the best score.
+        /// </summary>
+        static Button Win(UIPopup popup, Camera uiCamera)
+        {
+            Label("Title", popup.transform, "Level complete!");
+            Button next = null;
+            GameObject Panel(string name, bool withAd)
+            {
+                GameObject panel = Ui(name, popup.transform, false);
+                GameObject stars = Ui("Stars", panel.transform);
+                var infos = new UIWinStarInfo[3];
+                for (int i = 0; i < infos.Length; i++)
+                {
+                    GameObject star = Ui("Star" + (i + 1), stars.transform);
+                    Image gold = Img("Gold", star.transform, false);
+                    Label("GoldStar", gold.transform, "star " + (i + 1));
+                    infos[i] = Add<UIWinStarInfo>(star, "m_starImage", Add<Image>(star), "m_goldStarImage", gold, "m_sfxSound", SfxSoundType.Sfx_Get_Star,
+                        "m_particle", Ui("Sparkle", star.transform, false).AddComponent<ParticleSystem>());
+                }
+                Add<UIWinStarAnimation>(stars, "m_starInfo", infos);
+                next = Button("Next", panel.transform, "Next");
+                if (withAd)
+                {
+                    AdPlace(panel.transform);
+                }
+                return panel;
+            }
+            GameObject native = Panel("NativeAdsPanel", true);
+            Add<UIWinNativeAdsPanel>(native, "m_starAnimation", native.GetComponentInChildren<UIWinStarAnimation>(true),
+                "m_levelNameText", Tmp("LevelName", native.transform), "m_scoreText", Tmp("Score", native.transform),
+                "m_coinRewardText", Tmp("Coins", native.transform), "m_buttonNext", next, "m_uiCamera", uiCamera);
+            GameObject plain = Panel("PlainPanel", false);
+            Add<UIWinNoneNativeAdsPanel>(plain, "m_starAnimation", plain.GetComponentInChildren<UIWinStarAnimation>(true),
+                "m_levelNameText", Tmp("LevelName", plain.transform), "m_scoreText", Tmp("Score", plain.transform),
+                "m_bestScoreText", Tmp("BestScore", plain.transform), "m_coinRewardText", Tmp("Coins", plain.transform), "m_buttonNext", next);
+            Add<UIWinPopup>(popup.gameObject, "m_winNativeAdsPanel", native.GetComponent<UIWinNativeAdsPanel>(),
+                "m_winNoneNativeAdsPanel", plain.GetComponent<UIWinNoneNativeAdsPanel>());
+            return next;
+        }
+
+        /// <summary>
+        /// Level, score and coins with Retry and Quit (to the map); the panel with the native ad, or the plain one that
+        /// also shows the best score.
+        /// </summary>
+        static Button Lose(UIPopup popup)
+        {
+            Label("Title", popup.transform, "Out of bubbles");
+            GameObject native = Ui("NativeAdsPanel", popup.transform, false);
+            AdPlace(native.transform);
+            var nativePanel = Add<UILoseNativeAdsPanel>(native);
+            nativePanel.m_levelNameText = Tmp("LevelName", native.transform);
+            nativePanel.m_scoreText = Tmp("Score", native.transform);
+            nativePanel.m_coinRewardText = Tmp("Coins", native.transform);
+            nativePanel.m_buttonRetry = Button("Retry", native.transform, "Retry");
+            nativePanel.m_buttonQuit = Button("Quit", native.transform, "Quit");
+            GameObject plain = Ui("PlainPanel", popup.transform, false);
+            var plainPanel = Add<UILoseNoneNativeAdsPanel>(plain);
+            plainPanel.m_levelNameText = Tmp("LevelName", plain.transform);
+            plainPanel.m_scoreText = Tmp("Score", plain.transform);
+            plainPanel.m_bestScoreText = Tmp("BestScore", plain.transform);
+            plainPanel.m_coinRewardText = Tmp("Coins", plain.transform);
+            plainPanel.m_buttonRetry = Button("Retry", plain.transform, "Retry");
+            plainPanel.m_buttonQuit = Button("Quit", plain.transform, "Quit");
+            Add<UILosePopup>(popup.gameObject, "m_loseNativeAdsPanel", nativePanel, "m_loseNoneNativeAdsPanel", plainPanel);
+            return plainPanel.m_buttonQuit;
         }
 
         static UIInOutAnimation.InOutAnimationSetInfo Anim(Ease ease)

@@ -101,7 +101,11 @@ namespace SolneDex.Bubble.Play
             var levelDef = settings.levelDefinition;
             m_playScene.m_gameLevel.LoadLevel(levelDef);
             m_playScene.bubbleShooter.Setup(levelDef.queue);
-            CreateGameTarget();
+            // The target lives for the scene; each start sets it up again.
+            if (m_gameTarget == null)
+            {
+                CreateGameTarget();
+            }
             m_playScene.m_prefabFactory.CreateDefaultPoolFromLevel();
 
             var gameState = m_playScene.m_gameState;

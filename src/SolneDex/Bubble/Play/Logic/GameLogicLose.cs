@@ -106,15 +106,15 @@ namespace SolneDex.Bubble.Play.Logic
                 var adv = AdvertisementManager.Instance;
                 adv.PlayVideo(() =>
                 {
+                    m_usedHasReplenishment = true;
                 });
-                m_usedHasReplenishment = true;
+                ok = true;
             };
             while (freeVideoPopup.gameObject.activeSelf)
             {
                 yield return null;
             }
-            // The local flag is never set, so the wait below never runs; the flag is set when the
-            // free button is clicked, before the video ends.
+            // Once the video was asked for, the bubbles wait for it to end.
             if (ok)
             {
                 while (!m_usedHasReplenishment)
