@@ -31,9 +31,15 @@ namespace SolneDex.Bubble.Play
         private IEnumerator FountainCoroutine()
         {
             var shooter = GamePlayScene.Instance.bubbleShooter;
-            var bubble = shooter.TakeAmmo();
-            while (bubble != null)
+            while (shooter.GetBubbleQueueCount() > 0)
             {
+                var bubble = shooter.TakeAmmo();
+                if (bubble == null)
+                {
+                    // A bubble still on its way to the turret is taken once it is there.
+                    yield return null;
+                    continue;
+                }
                 bubble.OnBubbleHang();
                 var body = bubble.m_bubbleGraphic.GetComponent<Rigidbody2D>();
                 if (body != null)
@@ -42,7 +48,6 @@ namespace SolneDex.Bubble.Play
                     body.AddForce(new Vector2(Random.Range(_impulseMin.x, _impulseMax.x), Random.Range(_impulseMin.y, _impulseMax.y)), ForceMode2D.Impulse);
                 }
                 yield return new WaitForSeconds(_interval);
-                bubble = shooter.TakeAmmo();
             }
             IsRunning = false;
         }
