@@ -54,7 +54,7 @@ namespace Host
             string Name(BubbleEntity b)
             {
                 string type = b.m_bubbleType == BubbleType.Type.RegularBubble ? "" : b.m_bubbleType.ToString().Replace("Bubble", "") + " ";
-                return (type + (b.m_bubbleColor == BubbleColor.Color.None ? "" : b.m_bubbleColor.ToString())).Trim();
+                return (type + (b.m_bubbleColor == BubbleColor.Color.None ? "" : b.m_bubbleColor.ToString()) + (b.HasAttr(BubbleAttrFlagType.Tint) ? " tint" : "")).Trim();
             }
             GameLevel level = CachedMonoBehavior<GameLevel>.Instance;
             sb.AppendLine("board:");

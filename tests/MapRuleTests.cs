@@ -33,7 +33,7 @@ namespace Tests
             lm.UnLockEpisode(2, 0, 0);
             lm.UnLockLevel(7, 0);
             Assert.Equal(7, lm.m_lastUnlockLevelName);
-            Assert.Null(lm.GetlevelInfo(13));
+            Assert.Null(lm.GetlevelInfo(18));
         }
 
         [Fact]

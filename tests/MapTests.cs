@@ -72,7 +72,7 @@ namespace Tests
             run.Do("wait 3");
             Assert.InRange(scroller.verticalNormalizedPosition, 0.99f, 1.001f);
             string screen = run.Screen();
-            Assert.Contains("marker Level12", screen);
+            Assert.Contains("marker Level17", screen);
             Assert.Contains("More levels coming soon", screen);
             Assert.DoesNotContain("marker Level1 ", screen);
         }

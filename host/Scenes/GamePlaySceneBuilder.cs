@@ -3,6 +3,7 @@ using SolneDex.Bubble;
 using SolneDex.Bubble.Audio;
 using SolneDex.Bubble.Play;
 using SolneDex.Bubble.Play.Anim;
+using SolneDex.Bubble.Play.BubbleCtrl;
 using SolneDex.Bubble.Play.Logic;
 using SolneDex.Bubble.Widget;
 using TMPro;
@@ -27,7 +28,12 @@ namespace Host
             BubbleType.Type.SmallBombBubble, BubbleType.Type.BlackHoleBubble, BubbleType.Type.BombBubble, BubbleType.Type.Award3Bubble,
             BubbleType.Type.WindMillBubble, BubbleType.Type.EmptyBubble, BubbleType.Type.ColorRemoverBubble, BubbleType.Type.RainbowBubble,
             BubbleType.Type.FireBubble, BubbleType.Type.LavaBubble, BubbleType.Type.Grid1AnimalBubble, BubbleType.Type.Grid3AnimalBubble,
-            BubbleType.Type.Grid7AnimalBubble,
+            BubbleType.Type.Grid7AnimalBubble, BubbleType.Type.DevilBubble,
+        };
+        // The in-game boosters of the side panel, in its order.
+        static readonly GameItem.Type[] s_boosters =
+        {
+            GameItem.Type.FireBubble, GameItem.Type.BombBubble, GameItem.Type.LavaBubble, GameItem.Type.RainbowBuble, GameItem.Type.MagicBottle,
         };
         // Buckets from left to right: base score times multiplier.
         static readonly int[] s_bucketMultiply = { 2, 5, 10, 5, 2 };
@@ -86,8 +92,10 @@ namespace Host
                 managers.AddComponent(anim);
             }
             Add<DartAnimation>(managers, "m_darkPrefab", Entity<DartEntity>("Dart"));
-            Add<LavaBubbleAnimation>(managers, "m_lavaEffectPrefab", Entity<LavaEffectEntity>("LavaEffect"));
-            Add<BoosterBarManager>(managers);
+            Add<LavaBubbleAnimation>(managers, "m_lavaEffectPrefab", LavaPrefab());
+            GameObject ghost = Go("GhostEffect", managers.transform, false);
+            Add<SpriteRenderer>(ghost).sprite = Resources.Load<Sprite>("GamePlay/Ghost");
+            Add<GhostAnimation>(managers).m_effectRootTr = ghost.transform;
 
             GameObject controllers = Go("BubbleControllers");
             Add<BubbleControllerManager>(controllers);
@@ -95,7 +103,12 @@ namespace Host
             {
                 var pattern = type == BubbleType.Type.Grid3AnimalBubble ? BubbleGroupPatternType.T3
                     : type == BubbleType.Type.Grid7AnimalBubble ? BubbleGroupPatternType.T7 : BubbleGroupPatternType.None;
-                Add<BubbleController>(Go(type.ToString(), controllers.transform),
+                GameObject controller = Go(type.ToString(), controllers.transform);
+                if (type == BubbleType.Type.RegularBubble)
+                {
+                    Add<BubbleCtrl_TintColor>(controller);
+                }
+                Add<BubbleController>(controller,
                     "m_bubbleType", type,
                     "m_groupPatternType", pattern,
                     "m_bubbleGraphPrefab", Engine.MakePrefab(() => BubblePrefab(type)).GetComponent<BubbleGraphic>());
@@ -112,6 +125,7 @@ namespace Host
             BuildBuckets();
             BuildCombo();
             GamePlayUIManager ui = BuildUI();
+            Add<BoosterBarManager>(managers).m_rightBoosterBar = BuildBoosterBar(ui.transform);
 
             GameObject scene = Go("GamePlayScene");
             Add<HitGameMode>(scene, "_uiCamera", uiCamera);
@@ -278,6 +292,52 @@ namespace Host
             return Add<GamePlayUIManager>(canvas, "_topBar", topBar, "_canvas", c);
         }
 
+        /// <summary>
+        /// The side panel of owned boosters: a container sliding in from the right edge, one slot a booster, each
+        /// a button named after its item that shows the count.
+        /// </summary>
+        static UIBoosterBar3 BuildBoosterBar(Transform canvas)
+        {
+            GameObject bar = Ui("BoosterBar", canvas);
+            GameObject container = Ui("Container", bar.transform);
+            var rt = (RectTransform)container.transform;
+            rt.anchorMin = new Vector2(1, 0.5f);
+            rt.anchorMax = new Vector2(1, 0.5f);
+            rt.pivot = new Vector2(0, 0.5f);
+            Add<HorizontalLayoutGroup>(container);
+            foreach (GameItem.Type type in s_boosters)
+            {
+                GameObject slot = Ui(type + "Slot", container.transform);
+                Add<LayoutElement>(slot).preferredWidth = 80;
+                GameObject booster = Ui(type.ToString(), slot.transform);
+                Add<UIBooster3>(booster,
+                    "m_itemType", type,
+                    "m_button", Add<Button>(booster),
+                    "m_image", Add<Image>(booster),
+                    "m_count", Popups.Tmp("Count", booster.transform));
+            }
+            return Add<UIBoosterBar3>(bar);
+        }
+
+        static LavaEffectEntity LavaPrefab()
+        {
+            return Engine.MakePrefab(() =>
+            {
+                GameObject go = Go("LavaEffect");
+                Add<MeshFilter>(go);
+                Add<LavaEffectEntity>(go,
+                    "lavaTexList", new System.Collections.Generic.List<Texture2D> { Resources.Load<Texture2D>("GamePlay/Lava1"), Resources.Load<Texture2D>("GamePlay/Lava2") },
+                    "_material", new Material((Shader)null),
+                    "_duration", 0.5f,
+                    "_torque", 1f,
+                    "_force", 1f,
+                    "_phsicsBody", Add<Rigidbody2D>(go),
+                    "_dropDelay", 0.2f,
+                    "_meshRender", Add<MeshRenderer>(go));
+                return go;
+            }).GetComponent<LavaEffectEntity>();
+        }
+
         static GridSpaceContainer GridSpacePrefab()
         {
             return Engine.MakePrefab(() =>
@@ -362,6 +422,8 @@ namespace Host
             list[(int)PrefabName.SpineMouse] = Entity<EntityBase>("SpineMouse");
             list[(int)PrefabName.SpineRabbit] = Entity<EntityBase>("SpineRabbit");
             list[(int)PrefabName.SpineOwl] = Entity<EntityBase>("SpineOwl");
+            list[(int)PrefabName.VisualEffect_Assimilate] = Entity<AssimilateVisualEffect>("AssimilateVisualEffect");
+            list[(int)PrefabName.VisualEffect_Balloon] = Entity<BalloonVisualEffect>("BalloonVisualEffect");
             return list;
         }
     }

@@ -195,12 +195,14 @@ namespace Host
             GameObject mover = Ui("SideMover", panel.transform);
             ((RectTransform)mover.transform).anchoredPosition = new Vector2(-480, 0);
             GameObject content = Ui("SideContent", mover.transform);
+            ((RectTransform)content.transform).sizeDelta = new Vector2(480, 960);
             UISliderBarCtrl.SliderItem Tab(string name, Transform view)
             {
                 Button b = Button(name, mover.transform, name);
                 return new UISliderBarCtrl.SliderItem { m_button = b, m_selectedImage = Popups.Img("Selected", b.transform), m_contentTr = view };
             }
             GameObject pages = Ui("Pages", content.transform);
+            KernelScene.Stretch(pages);
             EpisodeView(pages.transform);
             LevelItemView(pages.transform);
             var items = new[] { Tab("Episodes", pages.transform) };

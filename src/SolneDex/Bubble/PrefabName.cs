@@ -16,5 +16,7 @@ namespace SolneDex.Bubble
         SpineMouse,
         SpineRabbit,
         SpineOwl,
+        VisualEffect_Assimilate,
+        VisualEffect_Balloon,
     }
 }

@@ -13,6 +13,7 @@ namespace SolneDex.Bubble.Play
     {
         private const int MatchCount = 3;
         private const int LavaBurnCount = 7;
+        private const int IceBreakCount = 3;
 
         public BubbleGraphic m_bubbleGraphPrefab;
         public BubbleType.Type m_bubbleType;
@@ -89,6 +90,15 @@ namespace SolneDex.Bubble.Play
             ListPool<BubbleEntity>.Release(windmills);
 
             var list = ListPool<BubbleEntity>.Get();
+            if (neighbors.Exists(n => n.m_bubbleType == BubbleType.Type.BlackHoleBubble))
+            {
+                // A black hole swallows the bubble that lands beside it.
+                bubble.m_isPendingDestroy = true;
+                CachedMonoBehavior<BubbleAnimationManager>.Instance.ShowMatchAnimation(bubble);
+                ListPool<BubbleEntity>.Release(list);
+                ListPool<BubbleEntity>.Release(neighbors);
+                return;
+            }
             switch (bubble.m_bubbleType)
             {
                 case BubbleType.Type.BombBubble:
@@ -161,6 +171,7 @@ namespace SolneDex.Bubble.Play
                 case BubbleType.Type.BombBubble:
                 case BubbleType.Type.SmallBombBubble:
                 case BubbleType.Type.ColorRemoverBubble:
+                case BubbleType.Type.IceBubble:
                     return true;
                 default:
                     return false;
@@ -195,9 +206,28 @@ namespace SolneDex.Bubble.Play
                     context.m_onLightBubblesEvent?.Invoke(bubble, list);
                     break;
                 case BubbleType.Type.ColorRemoverBubble:
-                    finder.FindVisibleColorBubbles(bubble.m_bubbleColor, list);
-                    MarkPending(list);
-                    context.m_onColorRemoveEvent?.Invoke(bubble, list);
+                    var remove = LMRemoveColorAction.Create(bubble.m_bubbleColor);
+                    remove.OnPreMatchEvent += () =>
+                    {
+                        MarkPending(remove.matchList);
+                        context.m_onColorRemoveEvent?.Invoke(bubble, remove.matchList);
+                    };
+                    this.FindObjectOfTypeInCache<LevelModifyManager>().PerformAction(remove);
+                    break;
+                case BubbleType.Type.IceBubble:
+                    // The ice breaks and its shards pop the nearest bubbles.
+                    var ice = LMIceAction.Create(bubble, IceBreakCount);
+                    ice.OnPreMatchEvent += () =>
+                    {
+                        MarkPending(ice.matchList);
+                        var animations = CachedMonoBehavior<BubbleAnimationManager>.Instance;
+                        animations.ShowMatchAnimation(bubble);
+                        foreach (var b in ice.matchList)
+                        {
+                            animations.ShowMatchAnimation(b, 0.1f);
+                        }
+                    };
+                    this.FindObjectOfTypeInCache<LevelModifyManager>().PerformAction(ice);
                     break;
                 default:
                     handled = false;
@@ -205,6 +235,40 @@ namespace SolneDex.Bubble.Play
             }
             ListPool<BubbleEntity>.Release(list);
             return handled;
+        }
+
+        /// <summary>
+        /// A ghost or an animal that loses its hold is saved instead of falling: the ghost flies to
+        /// the target, the animal leaves with the balloons. False for any other bubble.
+        /// </summary>
+        internal bool SaveOnHang(BubbleEntity bubble)
+        {
+            var env = m_playScene.m_gameEnv;
+            if (bubble.m_bubbleType == BubbleType.Type.GhostBubble)
+            {
+                m_playScene.m_gameMode.m_logicManager.m_shootLogic.Block(ShootLogic.BlockReasonType.GhostWin);
+                bubble.DetachFromBoard();
+                this.FindObjectOfTypeInCache<GhostAnimation>().ShowWinAnim(bubble);
+                return true;
+            }
+            if (!BubbleUtility.IsAnimalType(bubble.m_bubbleType))
+            {
+                return false;
+            }
+            Vector3 pos = bubble.GetRootTransform().position;
+            var factory = m_playScene.m_prefabFactory;
+            var animal = factory.CreateEntity<EntityBase>(bubble.m_bubbleType == BubbleType.Type.Grid1AnimalBubble ? PrefabName.SpineMouse
+                : bubble.m_bubbleType == BubbleType.Type.Grid3AnimalBubble ? PrefabName.SpineRabbit : PrefabName.SpineOwl);
+            animal.transform.SetParent(env.m_effectRootTr, false);
+            animal.transform.position = pos;
+            animal.DespawnWithDelay(1f);
+            var balloons = factory.CreateEntity<BalloonVisualEffect>(PrefabName.VisualEffect_Balloon);
+            balloons.transform.SetParent(env.m_effectRootTr, false);
+            balloons.m_parent = env.m_objectRootTr;
+            balloons.m_spawnPosition = pos;
+            balloons.TriggerEffect();
+            bubble.DestroyBubble();
+            return true;
         }
 
         private static void MarkPending(List<BubbleEntity> list)

@@ -172,8 +172,12 @@ namespace SolneDex.Bubble.Play
                 GamePlayScene.Instance.m_bubbleMananger.HangChainedBubble(this);
                 return;
             }
-            DetachFromBoard();
             m_isDropping = true;
+            if (m_bubbleCtrl.SaveOnHang(this))
+            {
+                return;
+            }
+            DetachFromBoard();
             if (m_bubbleGraphic == null)
             {
                 DestroyBubble();

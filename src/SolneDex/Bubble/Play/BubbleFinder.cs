@@ -284,30 +284,5 @@ namespace SolneDex.Bubble.Play
             }
             ListPool<BubbleEntity>.Release(all);
         }
-
-        /// <summary>
-        /// Shown regular bubbles of the colour (or of the first shown colour when None), for the
-        /// colour remover's darts.
-        /// </summary>
-        public void FindVisibleColorBubbles(BubbleColor.Color color, List<BubbleEntity> result)
-        {
-            var node = CachedMonoBehavior<GridSpaceVisibilityManager>.Instance.m_visibleGridSpaceUIList.First;
-            for (; node != null; node = node.Next)
-            {
-                var b = node.Value.m_bubbleEntity;
-                if (!IsUsable(b) || b.m_bubbleType != BubbleType.Type.RegularBubble)
-                {
-                    continue;
-                }
-                if (color == BubbleColor.Color.None)
-                {
-                    color = b.m_bubbleColor;
-                }
-                if (b.m_bubbleColor == color)
-                {
-                    result.Add(b);
-                }
-            }
-        }
     }
 }

@@ -60,6 +60,10 @@ namespace SolneDex.Bubble.Play
             }
             else if (itemType == GameItem.Type.MagicBottle && m_curBubble != null)
             {
+                var effect = m_playScene.m_prefabFactory.CreateEntity<AssimilateVisualEffect>(PrefabName.VisualEffect_Assimilate);
+                effect.transform.SetParent(m_playScene.m_gameEnv.m_effectRootTr, false);
+                effect.m_fromTopRow = m_playScene.m_gameLevel.m_levelData.m_bottomRowHeight + MAGIC_BOTTLE_ROWS - 1;
+                effect.TriggerEffect();
                 var action = LMAssimilateAction.Create();
                 action.m_targetColor = m_curBubble.m_bubbleColor;
                 action.maxRowCount = MAGIC_BOTTLE_ROWS;
