@@ -123,7 +123,9 @@ namespace Host
             if (button != null && button.enabled)
             {
                 string label = Label(go);
-                return "button " + go.name + (label != null && label != go.name ? " \"" + label + "\"" : "") + (button.interactable ? "" : " (disabled)");
+                var flash = go.GetComponent<Animation>();
+                return "button " + go.name + (label != null && label != go.name ? " \"" + label + "\"" : "") + (button.interactable ? "" : " (disabled)")
+                    + (flash != null && flash.isPlaying ? " (flashing)" : "");
             }
             var marker = go.GetComponent<UIMapLevelItem>();
             if (marker != null)

@@ -63,6 +63,7 @@ namespace Host
             ui.m_UIContainerTr = container.transform;
             Popups.Fill(ui);
 
+            Add<SolneDex.TextureManager>(Go("TextureManager"));
             Add<GameApp>(Go("GameApp"));
         }
 

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.WWW (legacy download class): reads local files (file:// URLs or plain paths) at once.
+// Stand-in for UnityEngine.WWW (legacy download class): reads local files (file:// URLs or plain paths); like a download,
+// it is done from the next frame on.
 using System;
 using System.IO;
 
@@ -15,11 +16,13 @@ namespace UnityEngine
             if (path.StartsWith("http://") || path.StartsWith("https://")) error = "Cannot connect to destination host";
             else if (!File.Exists(path)) error = "Couldn't open file " + path;
             else m_bytes = File.ReadAllBytes(path);
-            isDone = true;
+            m_frame = Time.frameCount;
         }
 
+        readonly int m_frame;
+
         public string url { get; private set; }
-        public bool isDone { get; private set; }
+        public bool isDone { get { return Time.frameCount > m_frame; } }
         public string error { get; private set; }
         public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
         public override bool keepWaiting { get { return !isDone; } }
