@@ -89,16 +89,15 @@ namespace SolneDex.Bubble.Play
             }
             ListPool<BubbleEntity>.Release(windmills);
 
-            var list = ListPool<BubbleEntity>.Get();
             if (neighbors.Exists(n => n.m_bubbleType == BubbleType.Type.BlackHoleBubble))
             {
                 // A black hole swallows the bubble that lands beside it.
                 bubble.m_isPendingDestroy = true;
                 CachedMonoBehavior<BubbleAnimationManager>.Instance.ShowMatchAnimation(bubble);
-                ListPool<BubbleEntity>.Release(list);
                 ListPool<BubbleEntity>.Release(neighbors);
                 return;
             }
+            var list = ListPool<BubbleEntity>.Get();
             switch (bubble.m_bubbleType)
             {
                 case BubbleType.Type.BombBubble:
