@@ -167,9 +167,14 @@ namespace Tests
             Assert.Contains("toggle StarOn3 off", run.Screen());
             bar.ProgressValue = stars[0] - 1;
             Assert.Equal(0, bar.GetNumStarReached());
+            // A star reached again flies in from the shooter and lights up when it lands.
             bar.ProgressValue = stars[1];
             Assert.Equal(2, bar.GetNumStarReached());
+            Assert.Contains("toggle StarOn2 off", run.Screen());
+            Assert.Equal(2, Object.FindObjectsOfType<VfxGetStar>().Length);
+            run.Do("wait 3");
             Assert.Contains("toggle StarOn2 on", run.Screen());
+            Assert.Empty(Object.FindObjectsOfType<VfxGetStar>());
         }
 
         [Fact]

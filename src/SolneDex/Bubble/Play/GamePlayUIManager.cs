@@ -107,15 +107,26 @@ namespace SolneDex.Bubble.Play
       m_uiProgressBar.starsList[2].SetStarImageOn(true);
       m_uiProgressBar.starsList[2].SetReached(true);
 
-      // This adds a handler on every game start without removing the old one, so a replay leaves
-      // the handler attached more than once.
+      m_uiProgressBar.OnStarStateChangedEvent -= OnProgressStarChange;
       m_uiProgressBar.OnStarStateChangedEvent += OnProgressStarChange;
       m_uiProgressBar.RequestUpdate();
     }
 
     private void OnProgressStarChange(StarProgressBarStar star, bool state)
     {
-      star.SetStarImageOn(state);
+      if (!state)
+      {
+        star.SetStarImageOn(false);
+        return;
+      }
+      // A star reached again flies in from the shooter, lights its image and goes.
+      VfxGetStar effect = Instantiate(m_getStarEffectPrefab, m_gameEnv.m_objectRootTr, false);
+      effect.transform.position = m_shooterManager.GetFirstSlotPosition();
+      effect.Init();
+      effect.m_targetStar = star;
+      effect.m_targetPosition = star.transform.position;
+      effect.m_onCompleteEvent += () => Destroy(effect.gameObject);
+      effect.PlayAnim();
     }
 
     /// <summary>
