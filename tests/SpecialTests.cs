@@ -87,6 +87,19 @@ namespace Tests
         }
 
         [Fact]
+        public void SpecialCaughtInAnotherSpecialsBlastFiresOnceAndItsEffectEnds()
+        {
+            using var run = OpenLevel1();
+            RedPairUnderBlueRoof();
+            Level.m_bubbleLists.First(b => b.m_gridSpace.m_offsetPoint.x == 5 && b.m_gridSpace.m_offsetPoint.y == 0).DestroyBubble();
+            Put(BubbleType.Type.LightBubble, 5, 0);
+            Put(BubbleType.Type.BombBubble, 5, -1);
+            PopRedPair(run);
+            Assert.Equal(0, GamePlayScene.Instance.m_gameEnv.m_effectRootTr.childCount);
+            Assert.Null(At(5, 0));
+        }
+
+        [Fact]
         public void AwardBesideAMatchFliesThreeBubblesToTheShooter()
         {
             using var run = OpenLevel1();

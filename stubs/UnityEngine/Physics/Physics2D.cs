@@ -156,6 +156,8 @@ namespace UnityEngine
         static void Notify((Collider2D, Collider2D) pair, bool trigger, string phase)
         {
             var (a, b) = pair;
+            // A collider switched off by an earlier message of this step gets no more Enter or Stay.
+            if (phase != "Exit2D" && (!a.Live || !b.Live)) return;
             if (trigger)
             {
                 Send(a, "OnTrigger" + phase, b);

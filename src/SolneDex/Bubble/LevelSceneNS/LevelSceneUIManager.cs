@@ -40,13 +40,14 @@ namespace SolneDex.Bubble.LevelSceneNS
 			m_levelGame = this.FindObjectOfTypeInCache<LevelGame>();
 
 			m_episodeViewCtrl.Init();
-			m_episodeViewCtrl.m_onEpisodeSelectionChangeEvent += OnEpisodeSelectionChanged;
 			m_episodeViewCtrl.m_onPlayerClickEpisodeEvent += OnEpisodeClick;
 			m_levelItemViewCtrl.Init();
 			m_levelItemViewCtrl.m_onLevelItemClickEvent += OnLevelItemClick;
 			m_levelItemViewCtrl.m_onButtonBackClickEvent += OnLevelItemViewBack;
 			LevelManager lm = LevelManager.Instance;
 			m_episodeViewCtrl.ShowUI(lm.GetlevelInfo(lm.m_lastUnlockLevelName).m_definition.m_episodeName, false);
+			// The top bar is known from the scene's setup on, so the episode pages report to it from then.
+			m_episodeViewCtrl.m_onEpisodeSelectionChangeEvent += OnEpisodeSelectionChanged;
 		}
 
 		void Start () 

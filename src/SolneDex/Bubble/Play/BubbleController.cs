@@ -155,7 +155,11 @@ namespace SolneDex.Bubble.Play
             m_playScene.m_gameLevel.m_gameContext.m_onMatchBubbleEvent?.Invoke(bubble, list);
             foreach (var s in specials)
             {
-                s.TriggerRemovedByOther(bubble.m_bubbleType);
+                // One already taken by an earlier special's effect fires from there.
+                if (!s.m_isPendingDestroy)
+                {
+                    s.TriggerRemovedByOther(bubble.m_bubbleType);
+                }
             }
             ListPool<BubbleEntity>.Release(specials);
             ListPool<BubbleEntity>.Release(neighbors);
