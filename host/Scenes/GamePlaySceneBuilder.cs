@@ -20,7 +20,7 @@ namespace Host
     /// </summary>
     public static class GamePlaySceneBuilder
     {
-        public const int WallLayer = 20;
+        const int WallLayer = 20;
         // The bubble types the code and the levels name, each with its controller and graphic.
         static readonly BubbleType.Type[] s_bubbleTypes =
         {
@@ -60,7 +60,7 @@ namespace Host
             GameObject root = Go("ObjectRoot");
             Transform translate = Go("Level", root.transform).transform;
             Transform bubbles = Go("Bubbles", translate).transform;
-            GameEnv env = Add<GameEnv>(Go("GameEnv"),
+            Add<GameEnv>(Go("GameEnv"),
                 "_objectRootTr", root.transform,
                 "_translateObjectTr", translate,
                 "_bubblesObjectTr", bubbles,
