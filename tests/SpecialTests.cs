@@ -247,6 +247,31 @@ namespace Tests
         }
 
         [Fact]
+        public void BoosterWithNoneLeftIsOfferedForCoinsAndLoadedOnceBought()
+        {
+            var inventory = (Inventory)null;
+            using var run = OpenLevel(13, () =>
+            {
+                inventory = Player.Instance.m_inventory;
+                inventory.SetItem(GameItem.Type.BombBubble, 0);
+                inventory.SetItem(GameItem.Type.Coin, 100);
+            });
+            Assert.Contains("button BombBubbleBooster \"+\"", run.Screen());
+            run.Do("click BombBubbleBooster", "wait 1");
+            Assert.Contains("text Price: 150", run.Screen());
+            Assert.Contains("button Buy (disabled)", run.Screen());
+            run.Do("click Buy", "click Close", "wait 1");
+            Assert.Equal(100, inventory.GetItemCount(GameItem.Type.Coin));
+            Assert.NotEqual(BubbleType.Type.BombBubble, Shooter.m_curBubble.m_bubbleType);
+
+            inventory.SetItem(GameItem.Type.Coin, 200);
+            run.Do("click BombBubbleBooster", "wait 1", "click Buy", "wait 1");
+            Assert.Equal(50, inventory.GetItemCount(GameItem.Type.Coin));
+            Assert.Equal(BubbleType.Type.BombBubble, Shooter.m_curBubble.m_bubbleType);
+            Assert.Contains("button BombBubbleBooster \"1\"", run.Screen());
+        }
+
+        [Fact]
         public void BoosterBubblesDoTheirEffects()
         {
             using var run = OpenLevel1();

@@ -126,6 +126,7 @@ namespace Host
             BuildCombo();
             GamePlayUIManager ui = BuildUI();
             Add<BoosterBarManager>(managers).m_rightBoosterBar = BuildBoosterBar(ui.transform);
+            BuildBoosterShopBar(ui.transform);
 
             GameObject scene = Go("GamePlayScene");
             Add<HitGameMode>(scene, "_uiCamera", uiCamera);
@@ -323,6 +324,35 @@ namespace Host
                     "m_count", Popups.Tmp("Count", booster.transform));
             }
             return Add<UIBoosterBar3>(bar);
+        }
+
+        /// <summary>
+        /// The bar along the bottom with every booster, owned or not: a tap fires one, or offers it for coins
+        /// when none is left.
+        /// </summary>
+        static void BuildBoosterShopBar(Transform canvas)
+        {
+            GameObject bar = Ui("BoosterShopBar", canvas);
+            var rt = (RectTransform)bar.transform;
+            rt.anchorMin = Vector2.zero;
+            rt.anchorMax = Vector2.zero;
+            rt.pivot = Vector2.zero;
+            Add<HorizontalLayoutGroup>(bar);
+            foreach (GameItem.Type type in s_boosters)
+            {
+                GameObject booster = Ui(type + "Booster", bar.transform);
+                Add<LayoutElement>(booster).preferredWidth = 80;
+                Image badge = Popups.Img("Badge", booster.transform);
+                Add<UIBooster>(booster,
+                    "_type", type,
+                    "_backgroundImage", Add<Image>(booster),
+                    "m_button", Add<Button>(booster),
+                    "_itemImage", Popups.Img("Item", booster.transform),
+                    "_countImageBg", badge,
+                    "_countText", Popups.Tmp("Count", badge.transform),
+                    "_blockImage", Popups.Img("Block", booster.transform));
+            }
+            Add<UIBoosterBar>(bar, "canvasGroup", Add<CanvasGroup>(bar), "_highlightRoot", Ui("BoosterHighlight", canvas));
         }
 
         static LavaEffectEntity LavaPrefab()

@@ -77,6 +77,19 @@ namespace Host
                 Add<UISurrenderPopup>(p.gameObject, "m_okBtn", Button("Ok", p.transform, "Give up"));
                 return CloseButton(p);
             });
+            Prefab(UIPopupNameType.BuyBooster, p =>
+            {
+                Button close = Button("Close", p.transform, "Close");
+                Add<UIBuyBoosterPopup>(p.gameObject,
+                    "m_buyButton", Button("Buy", p.transform, "Buy"),
+                    "m_closeButton", close,
+                    "m_titleText", Tmp("Title", p.transform),
+                    "m_descText", Tmp("Desc", p.transform),
+                    "m_countText", Tmp("Count", p.transform),
+                    "m_priceText", Tmp("Price", p.transform),
+                    "m_itemImage", Img("Icon", p.transform));
+                return close;
+            });
             Prefab(UIPopupNameType.Win, p => Win(p, ui.m_UICamera));
             Prefab(UIPopupNameType.Lose, Lose);
             Prefab(UIPopupNameType.HaveFun, p =>

@@ -127,7 +127,8 @@ namespace SolneDex.Bubble.Play
         void Start()
         {
             CurrentEventManager.Subscribe<OnGameStartEvent>(OnGameStart);
-            CurrentEventManager.Subscribe<OnComsumeInventoryItemEvent>(OnComsumeInventoryItem);
+            // BoosterBarManager takes the item for every bar; this bar refreshes on the inventory
+            // change.
 
             m_player = Singleton<Player>.Instance;
             // Unhooked in OnDestroy; m_player is assigned here in Start, so OnDestroy depends on
@@ -138,7 +139,6 @@ namespace SolneDex.Bubble.Play
         private void OnDestroy()
         {
             CurrentEventManager.Unsubscribe<OnGameStartEvent>(OnGameStart);
-            CurrentEventManager.Unsubscribe<OnComsumeInventoryItemEvent>(OnComsumeInventoryItem);
 
             m_player.m_inventory.m_onGameItemChangeEvent -= OnInventoryCountChange;
         }
