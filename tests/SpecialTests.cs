@@ -212,6 +212,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ShotStopsAtTheBodyCellsOfAnAnimal()
+        {
+            using var run = OpenLevel(16);
+            Board(Enumerable.Range(0, 11).Select(x => (x, 0, Blue)).ToArray());
+            Put(BubbleType.Type.Grid3AnimalBubble, 5, -1);
+            ShootAt(run, Level.CubicToWorldPosition(Hex(5, -2)), Red);
+            Assert.Contains(Level.m_bubbleLists, b => b.m_bubbleColor == Red && b.m_bubbleType == BubbleType.Type.RegularBubble);
+        }
+
+        [Fact]
         public void DestroyedDevilIsCounted()
         {
             using var run = OpenLevel(17);

@@ -111,7 +111,7 @@ namespace Host
                 Add<BubbleController>(controller,
                     "m_bubbleType", type,
                     "m_groupPatternType", pattern,
-                    "m_bubbleGraphPrefab", Engine.MakePrefab(() => BubblePrefab(type)).GetComponent<BubbleGraphic>());
+                    "m_bubbleGraphPrefab", Engine.MakePrefab(() => BubblePrefab(type, pattern)).GetComponent<BubbleGraphic>());
             }
 
             GameObject logic = Go("Logic");
@@ -385,11 +385,21 @@ namespace Host
             }).GetComponent<GridSpaceContainer>();
         }
 
-        static GameObject BubblePrefab(BubbleType.Type type)
+        static GameObject BubblePrefab(BubbleType.Type type, BubbleGroupPatternType pattern)
         {
             GameObject go = Go("Bubble");
             Add<SpriteRenderer>(go).sprite = Resources.Load<Sprite>("GamePlay/Bubbles/" + type);
             Add<CircleCollider2D>(go);
+            // A group's body cells stop shots too: one collider a cell, a cell being one unit of the graphic.
+            foreach (HexPoint p in BubbleUtility.GetPatternPoint(pattern) ?? new HexPoint[0])
+            {
+                if (p != HexPoint.Zero)
+                {
+                    GameObject cell = Go("Cell", go.transform);
+                    cell.transform.localPosition = new Vector3(p.X + p.Y * 0.5f, p.Y * Mathf.Sqrt(3) / 2);
+                    Add<CircleCollider2D>(cell);
+                }
+            }
             Add<BubbleGraphic>(go);
             return go;
         }
