@@ -352,7 +352,7 @@ namespace Host
                     "_countText", Popups.Tmp("Count", badge.transform),
                     "_blockImage", Popups.Img("Block", booster.transform));
             }
-            Add<UIBoosterBar>(bar, "canvasGroup", Add<CanvasGroup>(bar), "_highlightRoot", Ui("BoosterHighlight", canvas));
+            Add<UIBoosterBar>(bar);
         }
 
         static LavaEffectEntity LavaPrefab()
