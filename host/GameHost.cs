@@ -104,13 +104,13 @@ namespace Host
 
         void Click(string name)
         {
-            GameObject go = ScreenPrinter.FindTarget<IPointerClickHandler>(name);
+            GameObject go = ScreenPrinter.FindTarget<IPointerClickHandler>(name, out Vector2 at);
             if (go == null)
             {
                 m_out.WriteLine("nothing to click: " + name);
                 return;
             }
-            var data = NewPointer(go);
+            var data = NewPointer(go, at);
             data.clickCount = 1;
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
@@ -118,24 +118,26 @@ namespace Host
             Engine.Step(FrameTime);
         }
 
-        static PointerEventData NewPointer(GameObject go)
+        // The event camera is the one the object is seen through: its canvas's, or the main camera for an object of the world.
+        static PointerEventData NewPointer(GameObject go, Vector2 at)
         {
-            var data = new PointerEventData(EventSystem.current) { position = ScreenPrinter.ScreenPos(go) };
+            var data = new PointerEventData(EventSystem.current) { position = at };
             data.pressPosition = data.position;
-            data.enterEventCamera = data.pressEventCamera = Camera.main;
+            Canvas canvas = GameUtil.GetRootCanvas(go.transform as RectTransform);
+            data.enterEventCamera = data.pressEventCamera = canvas != null ? canvas.worldCamera : Camera.main;
             return data;
         }
 
         void Drag(string name, float dx, float dy)
         {
-            GameObject go = ScreenPrinter.FindTarget<IDragHandler>(name);
+            GameObject go = ScreenPrinter.FindTarget<IDragHandler>(name, out Vector2 at);
             if (go == null)
             {
                 m_out.WriteLine("nothing to drag: " + name);
                 return;
             }
             const int steps = 10;
-            var data = NewPointer(go);
+            var data = NewPointer(go, at);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.initializePotentialDrag);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);

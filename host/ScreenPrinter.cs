@@ -183,27 +183,70 @@ namespace Host
 
         /// <summary>
         /// The last active object (the one drawn on top) named so, or whose parent is, or showing that text, whose
-        /// event goes to a T handler on it or above it, as a tap on it would.
+        /// event goes to a T handler on it or above it, with the screen point where a tap reaches that handler.
         /// </summary>
-        public static GameObject FindTarget<T>(string name) where T : class, IEventSystemHandler
+        public static GameObject FindTarget<T>(string name, out Vector2 at) where T : class, IEventSystemHandler
         {
             GameObject found = null;
+            at = Vector2.zero;
             foreach (GameObject root in Engine.RootObjects())
             {
                 foreach (Transform t in root.GetComponentsInChildren<Transform>(false))
                 {
-                    if ((t.name == name || t.parent?.name == name || OwnText(t.gameObject) == name) && ExecuteEvents.GetEventHandler<T>(t.gameObject) != null)
+                    Vector2? tap;
+                    if ((t.name == name || t.parent?.name == name || OwnText(t.gameObject) == name) && ExecuteEvents.GetEventHandler<T>(t.gameObject) != null
+                        && (tap = TapPoint<T>(t.gameObject)) != null)
                     {
                         found = t.gameObject;
+                        at = tap.Value;
                     }
                 }
             }
             return found;
         }
 
-        public static Vector2 ScreenPos(GameObject go)
+        static readonly float[] s_tapGrid = { 0.5f, 0.1f, 0.3f, 0.7f, 0.9f };
+
+        /// <summary>
+        /// Where a tap reaches the object's T handler: the centre of its rect or, where that is covered, the first point
+        /// of a grid over the rect where the UI graphic on top leads to that handler; an object of the world at its place
+        /// when no UI graphic is there. Null when no tap reaches it.
+        /// </summary>
+        static Vector2? TapPoint<T>(GameObject go) where T : class, IEventSystemHandler
         {
-            return new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
+            var hits = new List<RaycastResult>();
+            bool ui = GameUtil.GetRootCanvas(go.transform as RectTransform) != null;
+            foreach (float fx in s_tapGrid)
+            {
+                foreach (float fy in s_tapGrid)
+                {
+                    Vector2 p = ScreenPos(go, fx, fy);
+                    EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = p }, hits);
+                    if (hits.Count == 0 ? !ui : ExecuteEvents.GetEventHandler<T>(hits[0].gameObject) == ExecuteEvents.GetEventHandler<T>(go))
+                    {
+                        return p;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A point of the object's rect on the screen (fx, fy from its left and bottom edges; the centre by default),
+        /// through its canvas's camera (a canvas without one is over the screen), or the object's place through the main
+        /// camera when it is not on a canvas.
+        /// </summary>
+        public static Vector2 ScreenPos(GameObject go, float fx = 0.5f, float fy = 0.5f)
+        {
+            var rt = go.transform as RectTransform;
+            Canvas canvas = GameUtil.GetRootCanvas(rt);
+            if (canvas == null)
+            {
+                return Camera.main.WorldToScreenPoint(go.transform.position);
+            }
+            Rect r = rt.rect;
+            Vector3 p = rt.TransformPoint(new Vector2(r.x + r.width * fx, r.y + r.height * fy));
+            return canvas.worldCamera != null ? canvas.worldCamera.WorldToScreenPoint(p) : p;
         }
     }
 }

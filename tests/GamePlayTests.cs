@@ -60,14 +60,17 @@ namespace Tests
             GamePlayScene.Instance.m_gameMode.m_gameTarget.SetupTarget();
         }
 
-        /// <summary>Shoots the bubble on the turret, recoloured, toward a point, and lets the board settle.</summary>
+        /// <summary>
+        /// Shoots the bubble on the turret, recoloured, toward a point (pressed halfway there, below the top bar), and
+        /// lets the board settle.
+        /// </summary>
         internal static void ShootAt(GameRun run, Vector3 world, BubbleColor.Color color = BubbleColor.Color.None, float wait = 3)
         {
             if (color != BubbleColor.Color.None)
             {
                 Shooter.m_curBubble.ChangeColor(color, false);
             }
-            run.Do(Touch(world), "release", "wait " + wait);
+            run.Do(Touch(Vector3.Lerp(Shooter.GetFirstSlotPosition(), world, 0.5f)), "release", "wait " + wait);
         }
 
         [Fact]

@@ -70,9 +70,27 @@ namespace Tests
             run.Do("click Pause", "wait 1");
             Assert.Contains("NativeAdsPanel", string.Join(",", Object.FindObjectsOfType<SolneDex.Bubble.GameUI.UIPauseNativeAdsPopup>().Select(p => p.name)));
             Assert.True(Ads.NativeShown);
+            // On the screen, in the panel's ad container, above the 150-pixel banner.
+            Rect ad = Ads.NativeRect;
+            Rect box = GameUtil.GetScreenRect((RectTransform)Object.FindObjectOfType<AdContainer>().transform, SolneDex.UI.UIManager.Instance.m_UICamera);
+            Assert.True(ad.xMin >= Mathf.Max(0, box.xMin - 1) && ad.xMax <= Mathf.Min(640, box.xMax) && ad.yMin >= Mathf.Max(150, box.yMin - 1) && ad.yMax <= Mathf.Min(960, box.yMax), ad + " in " + box);
             run.Do("click Continue", "wait 1");
             Assert.False(Ads.NativeShown);
             Assert.True(Ads.BannerShown);
+        }
+
+        [Fact]
+        public void TouchUnderThePausePopupShootsNothingAndAfterContinueShoots()
+        {
+            using var run = OpenLevel1();
+            run.Do("click Pause", "wait 1");
+            int shots = Shooter.GetBubbleQueueCount();
+            string touch = Touch(Shooter.GetFirstSlotPosition() + Vector3.up * 4);
+            run.Do(touch, "release", "wait 2");
+            Assert.Equal(shots, Shooter.GetBubbleQueueCount());
+            Assert.Contains("nothing to click: Pause", run.Do("click Pause"));
+            run.Do("click Continue", "wait 1", touch, "release", "wait 2");
+            Assert.Equal(shots - 1, Shooter.GetBubbleQueueCount());
         }
 
         [Fact]

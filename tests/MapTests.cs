@@ -93,7 +93,7 @@ namespace Tests
         public void BackKeyClosesPopupThenSidePanelThenGoesToMenu()
         {
             using var run = OpenMap();
-            run.Do("click Episodes", "wait 1", "click 1", "wait 1");
+            run.Do("click Episodes", "wait 1", "click Episode1", "wait 1", "click 1", "wait 1");
             Assert.Contains("text LevelName: Level 1", run.Screen());
             run.Do("key escape", "wait 1");
             string screen = run.Screen();
@@ -145,6 +145,10 @@ namespace Tests
         {
             using var run = OpenMap(() => Levels.UnLockLevel(4, 0));
             Assert.True(Player.Instance.IsFirstOpenGiftbox());
+            while (run.Screen().Contains("button Continue"))
+            {
+                run.Do("click Continue", "wait 1");
+            }
             run.Do("click 4", "wait 1", "click GiftBox", "wait 3");
             Assert.False(Player.Instance.IsFirstOpenGiftbox());
             var award = Object.FindObjectOfType<SolneDex.Bubble.GameUI.UIStartGame_AwardProp>();

@@ -48,7 +48,9 @@ namespace Host
             Camera camera = Add<Camera>(Go("GameCamera"));
             camera.tag = "MainCamera";
             camera.transform.localPosition = new Vector3(0, 0, -10);
+            // The UI camera sees what the game camera sees in portrait, so the target's place maps from one to the other.
             Camera uiCamera = Add<Camera>(Go("GameUICamera"));
+            uiCamera.orthographicSize = 5.4f;
             uiCamera.enabled = false;
 
             GameObject bg = Go("Background");
@@ -262,6 +264,8 @@ namespace Host
             Canvas c = Add<Canvas>(canvas);
             Add<CanvasScaler>(canvas);
             GameObject bar = Ui("InGameTopBar", canvas.transform);
+            KernelScene.Band(bar, 0.9f, 1);
+            Add<HorizontalLayoutGroup>(bar);
 
             GameObject score = Ui("Score", bar.transform);
             UIScore uiScore = Add<UIScore>(score, "scoreText", Popups.Tmp("ScoreText", score.transform), "_animation", Add<Animation>(score));

@@ -44,6 +44,7 @@ namespace Host
             Add<SolneDex.Analytics.GameAnalyticsManager>(Go("GameAnalyticsManager"));
 
             Camera uiCamera = Add<Camera>(Go("UICamera"));
+            uiCamera.depth = 1;
             GameObject canvas = Ui("UICanvas");
             Add<Canvas>(canvas).worldCamera = uiCamera;
             Add<CanvasScaler>(canvas);
@@ -70,7 +71,10 @@ namespace Host
         static void BuildTopBar(Transform canvas)
         {
             GameObject bar = Ui("TopBar", canvas);
+            Band(bar, 0.9f, 1);
             GameObject anim = Ui("TopBarContent", bar.transform, false);
+            Stretch(anim);
+            Add<HorizontalLayoutGroup>(anim);
             Add<CanvasGroup>(anim);
             Add<UIInOutAnimation>(anim);
             TextMeshProUGUI hearts = Ui("Hearts", anim.transform).AddComponent<TextMeshProUGUI>();
@@ -85,9 +89,17 @@ namespace Host
 
         public static void Stretch(GameObject go)
         {
+            Band(go, 0, 1);
+        }
+
+        /// <summary>
+        /// Stretches the object across its parent's width, from yMin to yMax of its height (0 the bottom, 1 the top).
+        /// </summary>
+        public static void Band(GameObject go, float yMin, float yMax)
+        {
             var rt = (RectTransform)go.transform;
-            rt.anchorMin = Vector2.zero;
-            rt.anchorMax = Vector2.one;
+            rt.anchorMin = new Vector2(0, yMin);
+            rt.anchorMax = new Vector2(1, yMax);
             rt.sizeDelta = Vector2.zero;
         }
     }

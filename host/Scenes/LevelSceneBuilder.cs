@@ -182,8 +182,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The side panel: the "Episodes" and "Levels" tabs open the episode view and the level grid, the
-        /// overlay "SideOverlay" closes it.
+        /// The side panel along the left edge, out of the screen but for its tab: the "Episodes" tab opens the episode
+        /// view and the level grid, the overlay "SideOverlay" closes it.
         /// </summary>
         static UISliderBarCtrl BuildSidePanel(Transform parent)
         {
@@ -192,13 +192,18 @@ namespace Host
             Add<CanvasGroup>(panel);
             Button overlay = Button("SideOverlay", panel.transform);
             KernelScene.Stretch(overlay.gameObject);
-            GameObject mover = Ui("SideMover", panel.transform);
-            ((RectTransform)mover.transform).anchoredPosition = new Vector2(-480, 0);
-            GameObject content = Ui("SideContent", mover.transform);
-            ((RectTransform)content.transform).sizeDelta = new Vector2(480, 960);
+            var mover = (RectTransform)Ui("SideMover", panel.transform).transform;
+            mover.anchorMin = mover.anchorMax = mover.pivot = new Vector2(0, 0.5f);
+            mover.sizeDelta = new Vector2(480, 960);
+            mover.anchoredPosition = new Vector2(-480, 0);
+            GameObject content = Ui("SideContent", mover);
+            KernelScene.Stretch(content);
             UISliderBarCtrl.SliderItem Tab(string name, Transform view)
             {
-                Button b = Button(name, mover.transform, name);
+                Button b = Button(name, mover, name);
+                var tab = (RectTransform)b.transform;
+                tab.anchorMin = tab.anchorMax = new Vector2(1, 0.5f);
+                tab.pivot = new Vector2(0, 0.5f);
                 return new UISliderBarCtrl.SliderItem { m_button = b, m_selectedImage = Popups.Img("Selected", b.transform), m_contentTr = view };
             }
             GameObject pages = Ui("Pages", content.transform);
@@ -207,7 +212,7 @@ namespace Host
             LevelItemView(pages.transform);
             var items = new[] { Tab("Episodes", pages.transform) };
             return Add<UISliderBarCtrl>(panel,
-                "m_moverTransform", mover.transform,
+                "m_moverTransform", mover,
                 "m_overlayGameObject", overlay.gameObject,
                 "m_contentRootGameObject", content,
                 "m_sliderItems", items);
@@ -241,6 +246,7 @@ namespace Host
             {
                 GameObject page = Ui("EpisodePage" + ed.m_episodeName, scroll.content);
                 Add<PageViewItem>(page);
+                Add<VerticalLayoutGroup>(page);
                 Add<UIGrayScaleImage>(Button("Episode" + ed.m_episodeName, page.transform, "Episode " + ed.m_episodeName).gameObject);
                 GameObject info = Ui("Info", page.transform);
                 Add<UIEpisodePage>(page,
@@ -302,12 +308,15 @@ namespace Host
         }
 
         /// <summary>
-        /// The settings pop-out: "Menu" shows the "Sound" and "Music" toggles and the "Back" button, the overlay
-        /// "MenuOverlay" hides them.
+        /// The settings pop-out in the lower right corner: "Menu" shows the "Sound" and "Music" toggles and the "Back"
+        /// button above it, the overlay "MenuOverlay" hides them.
         /// </summary>
         static void BuildSettingsMenu(Transform parent)
         {
             GameObject menu = Ui("SettingsMenu", parent);
+            var rt = (RectTransform)menu.transform;
+            rt.anchorMin = rt.anchorMax = new Vector2(1, 0);
+            rt.anchoredPosition = new Vector2(-60, 60);
             Button overlay = Button("MenuOverlay", menu.transform);
             KernelScene.Stretch(overlay.gameObject);
             Transform SubItem(string name, float y)

@@ -27,6 +27,8 @@ namespace Host
             GameObject canvas = Ui("MenuCanvas");
             Add<Canvas>(canvas).worldCamera = camera;
             GameObject content = Ui("Content", canvas.transform, false);
+            KernelScene.Band(content, 0, 0.4f);
+            Add<VerticalLayoutGroup>(content);
             Button play = Button("Play", content.transform, "Play");
             Button rate = Button("Rate", content.transform, "Rate");
             Button leaderboard = Button("Leaderboard", content.transform, "Leaderboard");
@@ -68,7 +70,7 @@ namespace Host
         }
 
         /// <summary>
-        /// The story cut scene over the start screen: a tap on it skips the running step, Skip ends it.
+        /// The story cut scene over the upper half of the start screen: a tap on it skips the running step, Skip ends it.
         /// </summary>
         static void BuildCutScene()
         {
@@ -76,7 +78,7 @@ namespace Host
             Add<Canvas>(root);
             Add<CanvasGroup>(root);
             Button panel = Button("StoryPanel", root.transform);
-            KernelScene.Stretch(panel.gameObject);
+            KernelScene.Band(panel.gameObject, 0.5f, 1);
             var dialogs = new SImpleCutScene.DialogInfo[2];
             for (int i = 0; i < dialogs.Length; i++)
             {

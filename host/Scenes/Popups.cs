@@ -16,8 +16,8 @@ using static Host.Build;
 namespace Host
 {
     /// <summary>
-    /// The popup prefabs UIManager opens by name: each is a stretched root with a fade-and-scale In/Out
-    /// animation, its UIPopup, and the popup's own component and controls.
+    /// The popup prefabs UIManager opens by name: each is a stretched root with its full-screen blocker image, a
+    /// fade-and-scale In/Out animation, its UIPopup, and the popup's own component and controls in a column.
     /// </summary>
     public static class Popups
     {
@@ -32,6 +32,7 @@ namespace Host
                     KernelScene.Stretch(root);
                     Add<CanvasGroup>(root);
                     Add<Image>(root);
+                    Add<VerticalLayoutGroup>(root);
                     var anim = Add<UIInOutAnimation>(root, "m_inAnimation", Anim(Ease.OutBack), "m_outAnimation", Anim(Ease.InBack));
                     var popup = Add<UIPopup>(root, "m_mainAnimation", anim);
                     Set(popup, "m_backKeyButton", build(popup));
@@ -148,7 +149,7 @@ namespace Host
         static void AdPlace(Transform panel)
         {
             GameObject ad = Ui("AdContainer", panel);
-            ((RectTransform)ad.transform).sizeDelta = new Vector2(560, 380);
+            Add<LayoutElement>(ad).minHeight = 380;
             Add<AdContainer>(ad);
         }
 
@@ -160,11 +161,11 @@ namespace Host
             Label("Title", popup.transform, "Paused");
             Button resume = Button("Continue", popup.transform, "Continue");
             resume.onClick.AddPersistentListener(popup, "Hide");
-            GameObject native = Ui("NativeAdsPanel", popup.transform, false);
+            GameObject native = Column("NativeAdsPanel", popup.transform);
             AdPlace(native.transform);
             Add<UIPauseNativeAdsPopup>(native, "m_UIButton", TapButton("Quit", native.transform, "Quit"),
                 "m_buttonRetry", TapButton("Replay", native.transform, "Replay"), "m_uiCamera", uiCamera);
-            GameObject plain = Ui("PlainPanel", popup.transform, false);
+            GameObject plain = Column("PlainPanel", popup.transform);
             Add<UIPauseNoneNativeAdsPopup>(plain, "m_UIButton", TapButton("Quit", plain.transform, "Quit"),
                 "m_buttonRetry", TapButton("Replay", plain.transform, "Replay"));
             Add<UIPausedPopup>(popup.gameObject, "m_pauseNativeAdsPanel", native.GetComponent<UIPauseNativeAdsPopup>(),
@@ -182,7 +183,7 @@ namespace Host
             Button next = null;
             GameObject Panel(string name, bool withAd)
             {
-                GameObject panel = Ui(name, popup.transform, false);
+                GameObject panel = Column(name, popup.transform);
                 GameObject stars = Ui("Stars", panel.transform);
                 var infos = new UIWinStarInfo[3];
                 for (int i = 0; i < infos.Length; i++)
@@ -221,7 +222,7 @@ namespace Host
         static Button Lose(UIPopup popup)
         {
             Label("Title", popup.transform, "Out of bubbles");
-            GameObject native = Ui("NativeAdsPanel", popup.transform, false);
+            GameObject native = Column("NativeAdsPanel", popup.transform);
             AdPlace(native.transform);
             var nativePanel = Add<UILoseNativeAdsPanel>(native);
             nativePanel.m_levelNameText = Tmp("LevelName", native.transform);
@@ -229,7 +230,7 @@ namespace Host
             nativePanel.m_coinRewardText = Tmp("Coins", native.transform);
             nativePanel.m_buttonRetry = Button("Retry", native.transform, "Retry");
             nativePanel.m_buttonQuit = Button("Quit", native.transform, "Quit");
-            GameObject plain = Ui("PlainPanel", popup.transform, false);
+            GameObject plain = Column("PlainPanel", popup.transform);
             var plainPanel = Add<UILoseNoneNativeAdsPanel>(plain);
             plainPanel.m_levelNameText = Tmp("LevelName", plain.transform);
             plainPanel.m_scoreText = Tmp("Score", plain.transform);
@@ -260,6 +261,16 @@ namespace Host
             return t;
         }
 
+        /// <summary>
+        /// A panel, hidden until shown, that lays out its children in a column.
+        /// </summary>
+        static GameObject Column(string name, Transform parent)
+        {
+            GameObject go = Ui(name, parent, false);
+            Add<VerticalLayoutGroup>(go);
+            return go;
+        }
+
         internal static Image Img(string name, Transform parent, bool active = true)
         {
             return Ui(name, parent, active).AddComponent<Image>();
@@ -276,9 +287,10 @@ namespace Host
             Button close = Button("Close", t, "Close");
 
             Transform shop = Ui("Boosters", t).transform;
+            Add<HorizontalLayoutGroup>(shop.gameObject);
             var items = new UIStartGame_Item[3];
             var explains = new UIStartGame_ExplainPropItem[items.Length];
-            GameObject explainPanel = Ui("ExplainPanel", t, false);
+            GameObject explainPanel = Column("ExplainPanel", t);
             for (int i = 0; i < items.Length; i++)
             {
                 items[i] = Item(shop, "Booster" + (i + 1), UIStartGame_Item.PropType.SaleProp);
@@ -291,7 +303,7 @@ namespace Host
             Button explainClose = Button("ExplainClose", explainPanel.transform, "Got it");
             Button explain = Button("Explain", t, "Explain");
 
-            GameObject giftPanel = Ui("GiftboxPanel", t, false);
+            GameObject giftPanel = Column("GiftboxPanel", t);
             GameObject box = Ui("Giftbox", giftPanel.transform, false);
             UIGiftboxAnimControler boxCtrl = Add<UIGiftboxAnimControler>(box,
                 "m_animation", Add<SkeletonGraphic>(box),
@@ -310,7 +322,7 @@ namespace Host
             UIStartGame_AwardProp awardProp = Add<UIStartGame_AwardProp>(award,
                 "m_propItems", awardItems,
                 "m_giftboxEffect", Ui("GiftboxEffect", award.transform).AddComponent<ParticleSystem>());
-            GameObject noAds = Ui("NoAdsPanel", t, false);
+            GameObject noAds = Column("NoAdsPanel", t);
             Label("Message", noAds.transform, "Enjoy playing without ads!");
 
             Button play = Button("Play", t, "Play");

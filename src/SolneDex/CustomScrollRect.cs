@@ -122,7 +122,7 @@ namespace SolneDex {
 				return;
 			}
 			UpdateBounds();
-			m_PointerStartLocalCursor = viewRect.InverseTransformPoint(eventData.position);
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out m_PointerStartLocalCursor);
 			m_ContentStartPosition = m_Content.anchoredPosition;
 			m_Dragging = true;
 		}
@@ -135,7 +135,8 @@ namespace SolneDex {
 			if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive()) {
 				return;
 			}
-			Vector2 localCursor = viewRect.InverseTransformPoint(eventData.position);
+			Vector2 localCursor;
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out localCursor);
 			UpdateBounds();
 
 			Vector2 position = m_ContentStartPosition + (localCursor - m_PointerStartLocalCursor);

@@ -102,6 +102,7 @@ namespace UnityEngine
             Time.BeginFrame(dt);
             Input.BeginFrame();
             SceneManager.ProcessOperations();
+            Canvas.PlaceAll();
             RunStarts();
             float frameDelta = Time.deltaTime;
             while (Time.s_fixedTime + Time.fixedDeltaTime <= Time.time)

@@ -19,6 +19,8 @@ namespace UnityEngine.Native
         public bool BannerShown { get; private set; }
         public bool SmallBanner { get; private set; }
         public bool NativeShown { get; private set; }
+        // Where the native ad was last shown, in screen pixels.
+        public Rect NativeRect { get; private set; }
         public int InterstitialsShown { get; private set; }
         public int VideosCompleted { get; private set; }
         int m_videoEndFrame = -1;
@@ -40,7 +42,7 @@ namespace UnityEngine.Native
         public void showBanner() { BannerShown = true; }
         public void hideBanner() { BannerShown = false; }
         public void setSmallBanner(bool isSmall) { SmallBanner = isSmall; }
-        public void nativeAdShow(int w, int h, int x, int y) { NativeShown = NativeLoaded; }
+        public void nativeAdShow(int w, int h, int x, int y) { NativeShown = NativeLoaded; NativeRect = new Rect(x, y, w, h); }
         public void nativeAdHide() { NativeShown = false; }
         public void showGameAd(int order) { InterstitialsShown++; }
         public void playVideoAds() { if (VideoAvailable) m_videoEndFrame = Time.frameCount + VideoFrames; }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.CanvasScaler: sets the root canvas's scale factor and sizes its rect to the screen in canvas units.
+// Stand-in for UnityEngine.UI.CanvasScaler: sets the root canvas's scale factor, then has the canvas size its rect to the screen in canvas units.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -40,10 +40,7 @@ namespace UnityEngine.UI
 				scale = System.MathF.Pow(2, Mathf.Lerp(logWidth, logHeight, m_MatchWidthOrHeight));
 			}
 			canvas.scaleFactor = scale;
-			RectTransform rt = transform as RectTransform;
-			Vector2 size = new Vector2(Screen.width / scale, Screen.height / scale);
-			if (rt.sizeDelta != size)
-				rt.sizeDelta = size;
+			canvas.Place();
 		}
 	}
 }

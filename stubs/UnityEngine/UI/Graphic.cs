@@ -6,6 +6,7 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		[SerializeField] private Color m_Color = Color.white;
+		[SerializeField] private bool m_RaycastTarget = true;
 
 		private RectTransform m_RectTransform;
 
@@ -19,6 +20,8 @@ namespace UnityEngine.UI
 				SetVerticesDirty();
 			}
 		}
+
+		public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 
 		public RectTransform rectTransform
 		{

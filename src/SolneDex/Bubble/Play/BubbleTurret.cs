@@ -1,11 +1,12 @@
 using DG.Tweening;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace SolneDex.Bubble.Play
 {
     /// <summary>
     /// The turret the player aims with: press and drag above it to aim with the guide, release to
-    /// shoot; a tap on the next bubble swaps the two bubbles.
+    /// shoot; a tap on the next bubble swaps the two bubbles. A press over the UI is the UI's.
     /// </summary>
     public class BubbleTurret : BaseBubbleTurret
     {
@@ -55,7 +56,7 @@ namespace SolneDex.Bubble.Play
         void Update()
         {
             Vector2 p = GamePlayScene.Instance.mainCamera.ScreenToWorldPoint(Input.mousePosition);
-            if (Input.GetMouseButtonDown(0))
+            if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
             {
                 m_isTouchDown = true;
                 m_touchPos = p;
