@@ -141,6 +141,20 @@ namespace Tests
         }
 
         [Fact]
+        public void EveryThirdPauseShowsAGameAd()
+        {
+            using var run = OpenLevel1();
+            LevelManager.Instance.UnLockLevel(5, 0);
+            var ads = new System.Collections.Generic.List<int>();
+            for (int i = 0; i < 6; i++)
+            {
+                run.Do("click Pause", "wait 1", "click Continue", "wait 1");
+                ads.Add(Ads.Count("showGameAd 0"));
+            }
+            Assert.Equal(new[] { 0, 0, 1, 1, 1, 2 }, ads);
+        }
+
+        [Fact]
         public void WinOnARateLevelShowsTheRatePromptAndNoAds()
         {
             using var run = OpenLevel1();

@@ -103,12 +103,14 @@ namespace Tests
             run.Do("wait 1");
             Assert.Equal(Blue, Shooter.m_curBubble.m_bubbleColor);
             Assert.Equal(4, Shooter.GetBubbleQueueCount());
-            Board();
+            // After the reset a colour the level does not use, left on the board, is no longer taken.
+            var levelColors = Level.m_randomColorManager.m_mappedColorOrder.Take(Level.m_randomColorManager.m_mappedColorCount).ToList();
+            Board((4, 0, Enumerable.Range(1, 7).Select(c => (BubbleColor.Color)c).First(c => !levelColors.Contains(c))));
             Shooter.ResetAmmoProbabilityFromUsedColor();
             Shooter.ClearAmmo();
             Shooter.OnDropBubble(ReplenishmentReason.Award, BubbleType.Type.RegularBubble, 1);
             run.Do("wait 1");
-            Assert.Contains(Shooter.m_curBubble.m_bubbleColor, Level.m_randomColorManager.m_mappedColorOrder.Take(Level.m_randomColorManager.m_mappedColorCount));
+            Assert.Contains(Shooter.m_curBubble.m_bubbleColor, levelColors);
         }
 
         [Fact]
@@ -167,14 +169,9 @@ namespace Tests
             Assert.Contains("toggle StarOn3 off", run.Screen());
             bar.ProgressValue = stars[0] - 1;
             Assert.Equal(0, bar.GetNumStarReached());
-            // A star reached again flies in from the shooter and lights up when it lands.
             bar.ProgressValue = stars[1];
             Assert.Equal(2, bar.GetNumStarReached());
-            Assert.Contains("toggle StarOn2 off", run.Screen());
-            Assert.Equal(2, Object.FindObjectsOfType<VfxGetStar>().Length);
-            run.Do("wait 3");
             Assert.Contains("toggle StarOn2 on", run.Screen());
-            Assert.Empty(Object.FindObjectsOfType<VfxGetStar>());
         }
 
         [Fact]

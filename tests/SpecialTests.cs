@@ -309,9 +309,9 @@ namespace Tests
         public void PreGameBoostersAddTheirBubblesAndLengthenTheGuide()
         {
             using var run = new GameRun();
-            run.Do("wait 3", "click Play", "wait 4", "click Level1", "wait 1", "click Booster1", "click Booster3", "click Play", "wait 8", "click GotIt", "wait 1");
+            run.Do("wait 3", "click Play", "wait 4", "click Level1", "wait 1", "click Booster1", "click Booster2", "click Booster3", "click Play", "wait 10", "click GotIt", "wait 1");
             int queue = PlaySceneSettings.Instance.levelDefinition.queue;
-            Assert.Equal(queue + 10, Shooter.GetBubbleQueueCount());
+            Assert.Equal(queue + 8 + 10, Shooter.GetBubbleQueueCount());
             Assert.True(CachedMonoBehavior<ShooterIndicator>.Instance.m_longerIndicator);
             Assert.Empty(PlaySceneSettings.Instance.m_preGameBoosterList);
         }

@@ -294,13 +294,7 @@ namespace Host
             topBar.m_progressBar = uiProgress;
             topBar.m_UItarget = uiTarget;
             topBar.m_pauseButton = Button("Pause", bar.transform, "Pause");
-            return Add<GamePlayUIManager>(canvas, "_topBar", topBar, "_canvas", c, "m_getStarEffectPrefab", Engine.MakePrefab(() =>
-            {
-                GameObject star = Go("GetStar");
-                Add<SpriteRenderer>(star).sprite = Resources.Load<Sprite>("GamePlay/Star");
-                Add<VfxGetStar>(star);
-                return star;
-            }).GetComponent<VfxGetStar>());
+            return Add<GamePlayUIManager>(canvas, "_topBar", topBar, "_canvas", c);
         }
 
         /// <summary>

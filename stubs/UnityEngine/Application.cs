@@ -18,11 +18,6 @@ namespace UnityEngine
         internal static string s_persistentDataPath = Path.Combine(AppContext.BaseDirectory, "PersistentData");
         internal static string s_streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static event LogCallback logMessageReceived;
-
-        internal static void Report(string condition, string stack, LogType type) { logMessageReceived?.Invoke(condition, stack, type); }
-
         public static string persistentDataPath
         {
             get { Directory.CreateDirectory(s_persistentDataPath); return s_persistentDataPath; }

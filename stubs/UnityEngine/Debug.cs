@@ -7,12 +7,11 @@ namespace UnityEngine
 
     public static class Debug
     {
-        static void Write(LogType type, object message, string stack = "")
+        static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
             string prefix = type == LogType.Log ? "" : type == LogType.Warning ? "Warning: " : type == LogType.Exception ? "Exception: " : "Error: ";
             Console.WriteLine(prefix + text.Replace("\r", "").Replace('\n', ' '));
-            Application.Report(text, stack, type);
         }
 
         public static void Log(object message) { Write(LogType.Log, message); }
@@ -25,7 +24,7 @@ namespace UnityEngine
         {
             string stack = exception.StackTrace ?? "";
             string where = stack.Split('\n')[0].Trim();
-            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + (where.Length > 0 ? " (" + where + ")" : ""), stack);
+            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + (where.Length > 0 ? " (" + where + ")" : ""));
         }
     }
 }

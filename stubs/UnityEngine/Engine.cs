@@ -14,15 +14,10 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_startQueue = new List<MonoBehaviour>();
         static readonly List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, Action> s_sceneBuilders = new Dictionary<string, Action>();
-        static readonly Dictionary<string, Func<GameObject>> s_prefabBuilders = new Dictionary<string, Func<GameObject>>();
-        static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static int s_suspend;
         static int s_assetDepth;
         static bool s_compact;
-
-        // Set by Application.Quit; the host ends its run when it sees it.
-        public static bool QuitRequested { get; internal set; }
 
         public static void Reset()
         {
@@ -37,10 +32,7 @@ namespace UnityEngine
             s_startQueue.Clear();
             s_destroyQueue.Clear();
             s_sceneBuilders.Clear();
-            s_prefabBuilders.Clear();
-            s_prefabs.Clear();
             s_suspend = s_assetDepth = 0;
-            QuitRequested = false;
             Coroutines.Reset();
             SceneManager.Reset();
             Time.Reset();
@@ -67,19 +59,6 @@ namespace UnityEngine
             int i = 0;
             foreach (var k in s_sceneBuilders.Keys) { if (k == name) return i; i++; }
             return -1;
-        }
-
-        public static void RegisterPrefab(string resourcesPath, Func<GameObject> build)
-        {
-            s_prefabBuilders[resourcesPath] = build;
-            s_prefabs.Remove(resourcesPath);
-        }
-
-        internal static GameObject LoadPrefab(string path)
-        {
-            if (s_prefabs.TryGetValue(path, out var go) && go != null) return go;
-            if (!s_prefabBuilders.TryGetValue(path, out var build)) return null;
-            return s_prefabs[path] = MakePrefab(build);
         }
 
         public static GameObject MakePrefab(Func<GameObject> build)

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Resources, ScriptableObject and TextAsset: data assets from the Resources folder, prefabs from
-// the host's builders, and blank placeholders for the missing art.
+// Stand-in for UnityEngine.Resources, ScriptableObject and TextAsset: data assets from the Resources folder and blank
+// placeholders for the missing art.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,9 +48,6 @@ namespace UnityEngine
 
         static Object LoadNew(string path, Type type)
         {
-            var prefab = Engine.LoadPrefab(path);
-            if (type == typeof(GameObject) || (type == typeof(Object) && prefab != null)) return prefab;
-            if (typeof(Component).IsAssignableFrom(type)) return prefab?.GetComponent(type);
             string file = FindFile(path);
             if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject))
             {

@@ -58,7 +58,6 @@ namespace UnityEngine.SceneManagement
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
 
         internal static SceneData DontDestroyScene
         {
@@ -72,7 +71,6 @@ namespace UnityEngine.SceneManagement
             s_active = s_building = s_dontDestroy = null;
             sceneLoaded = null;
             sceneUnloaded = null;
-            activeSceneChanged = null;
         }
 
         // Objects made by a scene builder belong to that scene, others to the active one.

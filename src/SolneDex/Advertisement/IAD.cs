@@ -7,7 +7,6 @@ namespace SolneDex.Advertisement
     {
         void ShowBanner();
         void HideBanner();
-        void SetBannerSize(bool isSmall);
         void ShowInterstitial(int order);
         bool IsNativeLoaded();
         void ShowNative(int w, int h, int x, int y);
@@ -21,8 +20,6 @@ namespace SolneDex.Advertisement
         bool CanShowIconPush();
         void ShowIconPush(float screenX, float screenY, float pixelW, float pixelH);
         void HideIconPush();
-        bool CanShowMoreGame();
-        void ShowMoreGame();
         void SetResumeAdOffNextTime();
         void ShowExitDialog();
     }

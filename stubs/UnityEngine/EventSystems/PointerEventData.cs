@@ -9,17 +9,13 @@ namespace UnityEngine.EventSystems
 
 		}
 
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-		{
-			useDragThreshold = true;
-		}
+		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
 		public InputButton button { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
 		public int clickCount { get; set; }
-		public bool useDragThreshold { get; set; }
 		public bool dragging { get; set; }
 		// Unity takes these from the raycaster that hit the object; here whoever sends the event fills them in.
 		public Camera enterEventCamera { get; set; }

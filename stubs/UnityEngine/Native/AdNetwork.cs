@@ -11,13 +11,11 @@ namespace UnityEngine.Native
         public static bool NativeLoaded { get; set; } = true;
         public static bool IconAdAvailable { get; set; } = true;
         public static bool GiftboxAvailable { get; set; } = true;
-        public static bool MoreGameAvailable { get; set; } = true;
         public static bool NativeWithBanner { get; set; } = true;
         public static bool NativeWithInterstitial { get; set; } = true;
         public static int VideoFrames { get; set; } = 2;
 
         public bool BannerShown { get; private set; }
-        public bool SmallBanner { get; private set; }
         public bool NativeShown { get; private set; }
         // Where the native ad was last shown, in screen pixels.
         public Rect NativeRect { get; private set; }
@@ -27,13 +25,12 @@ namespace UnityEngine.Native
 
         public AdNetwork()
         {
-            VideoAvailable = NativeLoaded = IconAdAvailable = GiftboxAvailable = MoreGameAvailable = true;
+            VideoAvailable = NativeLoaded = IconAdAvailable = GiftboxAvailable = true;
             NativeWithBanner = NativeWithInterstitial = true;
             VideoFrames = 2;
         }
 
         public bool getDevAdSwtich() { return IconAdAvailable; }
-        public bool canShowMoreGame() { return MoreGameAvailable; }
         public bool getNativeWithBanner() { return NativeWithBanner; }
         public bool getNativeWithNgs() { return NativeWithInterstitial; }
         public bool isGiftboxAdsAvailabled() { return GiftboxAvailable; }
@@ -41,16 +38,12 @@ namespace UnityEngine.Native
         public bool getVideoAdAvailable() { return VideoAvailable; }
         public void showBanner() { BannerShown = true; }
         public void hideBanner() { BannerShown = false; }
-        public void setSmallBanner(bool isSmall) { SmallBanner = isSmall; }
         public void nativeAdShow(int w, int h, int x, int y) { NativeShown = NativeLoaded; NativeRect = new Rect(x, y, w, h); }
         public void nativeAdHide() { NativeShown = false; }
         public void showGameAd(int order) { InterstitialsShown++; }
         public void playVideoAds() { if (VideoAvailable) m_videoEndFrame = Time.frameCount + VideoFrames; }
         public void setResumeAdOffNextTime() { }
-        public void showExitDialog() { }
         public void devAdClick() { }
-        public void showMoreGameScene() { }
-        public void showRate() { }
 
         internal override void Update()
         {

@@ -35,14 +35,7 @@ namespace UnityEngine.Native
         protected override string LogTag { get { return "push"; } }
         public bool IsMoneyPlayer { get; private set; }
         public int ConsumeLevel { get; private set; }
-        // Scheduled notifications, each as the arguments it was scheduled with.
-        public readonly List<object[]> Scheduled = new List<object[]>();
         public void remarkIsMoneyPlayer(bool isMoneyPlayer) { IsMoneyPlayer = isMoneyPlayer; }
         public void setConsumeLevel(int level) { ConsumeLevel = level; }
-        public void schedule(params object[] args) { Scheduled.Add(args); }
-        public void cancel(params object[] args)
-        {
-            Scheduled.RemoveAll(s => args.Length == 0 || (s.Length > 0 && Equals(s[0], args[0])));
-        }
     }
 }

@@ -114,19 +114,7 @@ namespace SolneDex.Bubble.Play
 
     private void OnProgressStarChange(StarProgressBarStar star, bool state)
     {
-      if (!state)
-      {
-        star.SetStarImageOn(false);
-        return;
-      }
-      // A star reached again flies in from the shooter, lights its image and goes.
-      VfxGetStar effect = Instantiate(m_getStarEffectPrefab, m_gameEnv.m_objectRootTr, false);
-      effect.transform.position = m_shooterManager.GetFirstSlotPosition();
-      effect.Init();
-      effect.m_targetStar = star;
-      effect.m_targetPosition = star.transform.position;
-      effect.m_onCompleteEvent += () => Destroy(effect.gameObject);
-      effect.PlayAnim();
+      star.SetStarImageOn(state);
     }
 
     /// <summary>
@@ -434,11 +422,11 @@ namespace SolneDex.Bubble.Play
       bool isNoAd = Player.Instance.IsNoAdMode();
       bool showAd = false;
       bool isGameAd = false;
-      // A game ad is shown on every third pause: the count resets here and is incremented after
-      // each pause.
+      // A game ad is shown on every third pause: the count restarts here at -1, as it is
+      // incremented after each pause.
       if (m_pauseAdsCount >= 2)
       {
-        m_pauseAdsCount = 0;
+        m_pauseAdsCount = -1;
         showAd = true;
 
         if (!isNoAd)

@@ -128,7 +128,7 @@ namespace SolneDex.Bubble.Play.Logic
             m_playScene.bubbleShooter.ShowShooter();
 
             // Each Award10 booster gives 10 bubbles, one after another. Each Award8 booster gives
-            // 5, not 8.
+            // 8.
             while (playSettings.HasPreGameBooster(GameItem.Type.Award10))
             {
                 playSettings.RemovePreGameBooster(GameItem.Type.Award10);
@@ -137,7 +137,7 @@ namespace SolneDex.Bubble.Play.Logic
             while (playSettings.HasPreGameBooster(GameItem.Type.Award8))
             {
                 playSettings.RemovePreGameBooster(GameItem.Type.Award8);
-                yield return StartCoroutine(AwardCorountine(5));
+                yield return StartCoroutine(AwardCorountine(8));
             }
 
             this.FindObjectOfTypeInCache<ShooterIndicator>().m_longerIndicator = playSettings.HasPreGameBooster(GameItem.Type.AimingLine) ? true : false;
