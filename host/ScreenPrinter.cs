@@ -236,7 +236,7 @@ namespace Host
         /// through its canvas's camera (a canvas without one is over the screen), or the object's place through the main
         /// camera when it is not on a canvas.
         /// </summary>
-        public static Vector2 ScreenPos(GameObject go, float fx = 0.5f, float fy = 0.5f)
+        static Vector2 ScreenPos(GameObject go, float fx = 0.5f, float fy = 0.5f)
         {
             var rt = go.transform as RectTransform;
             Canvas canvas = GameUtil.GetRootCanvas(rt);
