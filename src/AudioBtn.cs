@@ -32,7 +32,7 @@ public class AudioBtn : MonoBehaviour {
 	public void  updateUi()
 	{
 		// Toggle on means muted here, the opposite of MenuButtonController.
-		mToggle.isOn = isMute();
+		mToggle.SetIsOnWithoutNotify(isMute());
 	}
 
 	bool isMute()

@@ -8,13 +8,14 @@ public class CameraResize : MonoBehaviour
     /// </summary>
     public float mFixedWidth = 640f / 100;
     private Vector2 mLastScreenSize;
-    public Camera mCamera = Camera.main;
+    public Camera mCamera;
 
     // Use this for initialization
 
     void Awake()
     {
         mLastScreenSize = new Vector2(Screen.width, Screen.height);
+        if (mCamera == null) mCamera = Camera.main;
     }
     void Update()
     {

@@ -50,7 +50,13 @@ public class MainLogoUI : MonoBehaviour {
 
 		m_canvasGroup.DOFade(0f, 0.3f)
 			.OnComplete(delegate(){
-					// Clearing the sprite makes the next ShowLogo load the image again.
+					// Clearing the sprite makes the next ShowLogo load the image again, so this one
+					// and its texture are destroyed.
+					if(m_backgroundRenderer.sprite != null)
+					{
+						Destroy(m_backgroundRenderer.sprite.texture);
+						Destroy(m_backgroundRenderer.sprite);
+					}
 					m_backgroundRenderer.sprite = null;
 					m_canvas.gameObject.SetActive(false);
 			});

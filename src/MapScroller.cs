@@ -403,7 +403,7 @@ public class MapScroller : MonoBehaviour, IEventSystemHandler, IDragHandler, IIn
     {
         UpdateBounds();
         float movement = m_contentBounds.size[axis] - m_viewBounds.size[axis];
-        float offsetA2 = value * m_contentBounds.size[axis];
+        float offsetA2 = value * movement;
         offsetA2 = Mathf.Clamp(offsetA2, 0, movement);
         float nextPos = m_viewBounds.min[axis] - offsetA2;
 

@@ -59,7 +59,7 @@ public class VelocityRecorder {
 				timeBalance = data.clickTime;
 			}
 			float deltaDeviation = timeBalance - data.clickTime;
-			if (lastClickTime - deltaDeviation >= clickTimeDeviation) {
+			if (lastClickTime + deltaDeviation >= clickTimeDeviation) {
 				break;
 			}
 			else {

@@ -53,7 +53,10 @@ namespace Tests
             Assert.Contains("character at Level8", screen);
             Assert.Contains("marker Level8 unlocked", screen);
             Assert.Contains("marker Level12", screen);
-            Assert.InRange(Object.FindObjectOfType<MapScroller>().verticalNormalizedPosition, 0.3f, 1f);
+            var scroller = Object.FindObjectOfType<MapScroller>();
+            Assert.InRange(scroller.verticalNormalizedPosition, 0.3f, 1f);
+            scroller.verticalNormalizedPosition = 0.5f;
+            Assert.Equal(0.5f, scroller.verticalNormalizedPosition, 3);
         }
 
         [Fact]
@@ -75,6 +78,11 @@ namespace Tests
             Assert.Contains("marker Level17", screen);
             Assert.Contains("More levels coming soon", screen);
             Assert.DoesNotContain("marker Level1 ", screen);
+            var triggers = Object.FindObjectOfType<SolneDex.RangeTrigger.RangeTriggerManager>().m_triggers;
+            int count = triggers.Count;
+            Object.Destroy(triggers[0]);
+            run.Do("wait 0.1");
+            Assert.Equal(count - 1, triggers.Count);
         }
 
         [Fact]

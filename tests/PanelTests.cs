@@ -1,3 +1,4 @@
+using System.Linq;
 using SolneDex;
 using SolneDex.Bubble.LevelSceneNS;
 using UnityEngine;
@@ -40,6 +41,16 @@ namespace Tests
             run.Do("drag Episode2 30 0", "wait 2");
             Assert.Equal(2, episodes.m_currentSelectedEpisodeName);
             Assert.Equal(settled.x, scroll.content.localPosition.x, 1);
+            scroll.content.GetChild(0).gameObject.SetActive(false);
+            scroll.UpdatePageList();
+            Assert.Equal(Enumerable.Range(0, scroll.m_pageViewItemList.Count), scroll.m_pageViewItemList.Select(p => p.m_pageIndex));
+            // A swipe after holding still a second counts only its newest move: no swipe.
+            var recorder = new VelocityRecorder();
+            recorder.StartRecord();
+            recorder.AddData(new Vector2(-200, 0), 1f);
+            recorder.AddData(new Vector2(-200, 0), 2f);
+            recorder.StopRecord();
+            Assert.Equal(VelocityRecorder.SwipeType.None, recorder.m_swipeType);
         }
     }
 }

@@ -57,6 +57,11 @@ namespace Tests
             run.Do("wait 1");
             Assert.True(cutScene == null);
             Assert.DoesNotContain("Skip", run.Screen());
+            var text = new GameObject("Typed").AddComponent<Text>();
+            var typing = new SolneDex.SeqAction.TextTypeWriteEffectAction { m_text = text, m_content = new string('x', 40), m_speed = 10 };
+            text.StartCoroutine(typing.RunWraper());
+            run.Do("wait 1");
+            Assert.InRange(text.text.Length, 9, 11);
         }
 
         [Fact]
@@ -80,6 +85,7 @@ namespace Tests
             run.Do("wait 0.5");
             Assert.False(logo.IsShow());
             Assert.Null(logo.m_backgroundRenderer.sprite);
+            Assert.True(picture == null && picture.texture == null);
         }
 
         [Fact]
@@ -97,6 +103,7 @@ namespace Tests
             Assert.Equal("menu_scene", second.name);
             Texture2D cached = manager.GetTexture(path);
             Assert.NotNull(cached);
+            Assert.Same(cached, first);
             Assert.Same(cached, manager.LoadTexSync(path, t => Assert.Fail("cached textures need no callback")));
             manager.ReleaseTexture(path);
             Assert.Null(manager.GetTexture(path));
@@ -111,6 +118,7 @@ namespace Tests
             Assert.Equal(new[] { "fire", "burns, then \"goes\"" }, rows[1]);
             Assert.Equal(new[] { "lava", "a\nb" }, rows[2]);
             Assert.Equal(new[] { "a", "b,c" }, CsvParser.ReadCSV("a;b,c", ';')[0]);
+            Assert.Equal(new[] { "", "\"" }, CsvParser.ReadCSV("\"\",\"\"\"\"")[0]);
             Assert.True(CsvParser.ArrayContains("Magic Bottle", "x", "BOTTLE"));
             Assert.False(CsvParser.ArrayContains("Magic Bottle", "lava"));
         }

@@ -45,6 +45,18 @@ namespace Tests
         }
 
         [Fact]
+        public void GridRowsOfHeightsThatWrapOntoOneSlotStayApart()
+        {
+            var grid = new SolneDex.GridList<string>();
+            Assert.True(grid.SetCell(0, 0, "a"));
+            Assert.Null(grid.GetCell(0, 500));
+            Assert.False(grid.Contain(0, -500));
+            Assert.False(grid.RemoveCell(0, 1000));
+            Assert.False(grid.SetCell(0, 600, "b"));
+            Assert.Equal("a", grid.GetCell(0, 0));
+        }
+
+        [Fact]
         public void FinderMatchesLinkedRegularBubblesOfTheColourOnly()
         {
             using var run = OpenLevel1();

@@ -182,8 +182,8 @@ namespace SolneDex
 		}
 
 		/// <summary>
-		/// Adds rows one step at a time from each end until y is covered. The last row's Y
-		/// decreases toward y, and the first row's Y increases toward it.
+		/// Adds rows one step at a time from each end until y is covered, or until the next row's
+		/// slot is taken. The last row's Y decreases toward y, and the first row's Y increases toward it.
 		/// </summary>
 		void EnsureIncludeHeight(int y)
 		{
@@ -198,7 +198,7 @@ namespace SolneDex
                     GridListRow<TCell> row = m_cellRowsList.Last.Value;
                     if (row.Y > y)
                     {
-                        AppendLast(row.Y - 1);
+                        if (AppendLast(row.Y - 1) == null) break;
                     }
                     else
                     {
@@ -211,7 +211,7 @@ namespace SolneDex
                     GridListRow<TCell> row = m_cellRowsList.First.Value;
                     if (row.Y < y)
                     {
-                        AppendFirst(row.Y + 1);
+                        if (AppendFirst(row.Y + 1) == null) break;
                     }
                     else
                     {
@@ -264,7 +264,7 @@ namespace SolneDex
 				return RemoveCell (x, y);
 			}
 			// Unlike SetCell, this does not add rows, and it does not trim empty rows afterwards.
-			GridListRow<TCell> row = m_buffer[WrayHeight (y)];
+			GridListRow<TCell> row = GetRowAt (y);
 			if(row != null) {
 				return row.Replace (x,cell);
 			}
@@ -274,7 +274,7 @@ namespace SolneDex
 		public bool SetCell(int x,int y,TCell cell)
 		{
 			EnsureIncludeHeight (y);
-			GridListRow<TCell> row = m_buffer[WrayHeight (y)];
+			GridListRow<TCell> row = GetRowAt (y);
 			if(row != null) {
 				bool success = row.Insert (x, cell);
 				// Adding rows may have left empty rows at the ends, so they are trimmed after the
@@ -288,7 +288,7 @@ namespace SolneDex
 
 		public bool RemoveCell(int x,int y)
 		{
-			GridListRow<TCell> row = m_buffer[WrayHeight (y)];
+			GridListRow<TCell> row = GetRowAt (y);
 			if(row != null) {
 				bool success = row.Remove (x);
 				EnsureUnusedRowDelete ();
@@ -302,7 +302,8 @@ namespace SolneDex
 			int wrapY = WrayHeight (y);
 			if (wrapY >= m_bufferHeight || wrapY < 0)
 				return null;
-			return m_buffer[wrapY];
+			// A slot holds the row of another height when y wraps onto a live row.
+			return m_buffer[wrapY] != null && m_buffer[wrapY].Y == y ? m_buffer[wrapY] : null;
 		}
 
 		public TCell GetCell(int x, int y)
@@ -316,7 +317,7 @@ namespace SolneDex
 
 		public bool Contain(int x,int y)
 		{
-			GridListRow<TCell> row = m_buffer[WrayHeight (y)];
+			GridListRow<TCell> row = GetRowAt (y);
 			if(row !=null) {
 				return row.Contain (x);
 			}
@@ -325,7 +326,7 @@ namespace SolneDex
 
 		public bool ContainHeight(int y)
 		{
-			GridListRow<TCell> row = m_buffer[WrayHeight (y)];
+			GridListRow<TCell> row = GetRowAt (y);
 			if(row !=null) {
 				return true;
 			}
@@ -334,7 +335,7 @@ namespace SolneDex
 
 		public int GetCellCount(int y)
 		{
-			GridListRow<TCell> row = m_buffer[WrayHeight (y)];
+			GridListRow<TCell> row = GetRowAt (y);
 			if(row !=null) {
 				return row.Count;
 			}

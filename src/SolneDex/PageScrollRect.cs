@@ -56,7 +56,7 @@ namespace SolneDex {
 					continue;
 				}
 				m_pageViewItemList.Add(page);
-				page.SetPageIndex(i);
+				page.SetPageIndex(m_pageViewItemList.Count - 1);
 			}
 
 			if (!m_pageViewItemList.Contains(oldCurrentPageViewItem)) {

@@ -72,11 +72,12 @@ namespace SolneDex {
 			// it.
 			_texMap[taskInfo.path] = www.texture;
             if(taskInfo.callback != null) {
-                taskInfo.callback(www.texture);
+                taskInfo.callback(_texMap[taskInfo.path]);
             }
             // The task is removed only after callbacks run, so a load for the same path made
             // inside a callback joins this finished task and its callback is never called.
             _taskStatus.Remove(taskInfo.path);
+            www.Dispose();
 		}
 	}
 

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Application, Screen and SystemInfo: paths set by the host, a 640 x 960 portrait screen.
+// Stand-in for UnityEngine.Application, Screen and SystemInfo: paths set by the host, a 640 x 960 portrait screen; the
+// platform is Android, whose native side is the stand-in in Native/.
 using System;
 using System.IO;
 
@@ -6,8 +7,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     public enum ThreadPriority { Low = 0, Normal = 2 }
@@ -23,7 +23,7 @@ namespace UnityEngine
             get { Directory.CreateDirectory(s_persistentDataPath); return s_persistentDataPath; }
         }
         public static string streamingAssetsPath { get { return s_streamingAssetsPath; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string version { get { return "1.0"; } }
     }
 

@@ -18,9 +18,9 @@ namespace SolneDex.Advertisement
 
         public IAD GetAdInstance()
         {
-            // The instance is always AndroidAdImpl; a constructor result is never null, so the
-            // DummyAdImpl branch cannot run.
+            // The Android bridge serves Android only; elsewhere the DummyAdImpl is used.
             if(m_adInstance==null){
+				if(Application.platform == RuntimePlatform.Android)
 				m_adInstance = new AndroidAdImpl();
 			if(m_adInstance==null){
 				m_adInstance = new DummyAdImpl();

@@ -174,14 +174,14 @@ namespace SolneDex.Core
             // Skips the one separator or line-break character that ended the token.
             iWordStart = iEnd + 1;//advance for the next word in the line
 
-            //if " as input, we have "" => we remove that
-            word = word.Replace("\"\"", "\"");
-
             //  remove the " around a CSV String, if existing
             if (word.Length > 1 && word[0] == '\"' && word[word.Length - 1] == '\"')
             {
                 word = word.Substring(1, word.Length - 2);
             }
+
+            //if " as input, we have "" => we remove that
+            word = word.Replace("\"\"", "\"");
 
             //Add the current word to the line array
             list.Add(word);

@@ -22,6 +22,13 @@ namespace SolneDex.RangeTrigger
             rangeTriggerManager.AddTrigger(this);
         }
 
+        void OnDestroy()
+        {
+            // The manager may be gone first when the whole scene unloads.
+            var rangeTriggerManager = FindObjectOfType<RangeTriggerManager>();
+            if (rangeTriggerManager != null) rangeTriggerManager.RemoveTrigger(this);
+        }
+
         public void TriggerVisibilityEvent(bool isVisible)
         {
 

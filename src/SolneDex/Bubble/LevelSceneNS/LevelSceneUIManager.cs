@@ -297,7 +297,7 @@ namespace SolneDex.Bubble.LevelSceneNS
 			Vector3 levelItemPosInGrid = m_mapScroller.m_mapContent.m_cacheTr.InverseTransformPoint(levelItemWorldPos);
 			// Places the level a third of the view height above the bottom, as a 0 to 1 scroll
 			// value.
-			float focusHVPos = (levelItemPosInGrid.y - (m_mapScroller.m_viewBounds.size.y)/3f)/m_mapScroller.m_mapContent.m_mapHeight;
+			float focusHVPos = (levelItemPosInGrid.y - (m_mapScroller.m_viewBounds.size.y)/3f)/(m_mapScroller.m_mapContent.m_mapHeight - m_mapScroller.m_viewBounds.size.y);
 			focusHVPos = Mathf.Clamp01(focusHVPos);
 			m_mapScroller.verticalNormalizedPosition = focusHVPos;
 		}
