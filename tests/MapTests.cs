@@ -129,6 +129,10 @@ namespace Tests
             run.Do("click FreeHeart", "wait 1", "click Ok", "wait 1");
             Assert.Equal(4, HeartManager.Instance.GetHeartCount());
             Assert.Equal(1, NativeServices.Get<AdNetwork>().Count("showGameAd -1"));
+            var topBar = Object.FindObjectOfType<SolneDex.Bubble.GameUI.UITopBar>();
+            topBar.Hide(false);
+            topBar.Show();
+            Assert.Contains("text Hearts: 4", run.Do("wait 1", "screen"));
         }
 
         [Fact]

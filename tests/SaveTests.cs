@@ -29,6 +29,11 @@ namespace Tests
             Assert.Equal(2, Player.Instance.m_inventory.GetItemCount(GameItem.Type.FireBubble));
             Assert.Equal(4, Singleton<LevelManager>.Instance.m_lastUnlockLevelName);
             Assert.True(NativeServices.Get<AdNetwork>().BannerShown);
+            // A cut-off history file reads as no history.
+            var history = Player.Instance.m_combatHistory;
+            System.IO.File.WriteAllText(history.GetFileFullPath(), "{\"_combatInfoList\": [");
+            history.OnInit();
+            Assert.Empty(history.m_combatInfoList);
             System.IO.Directory.Delete(dir, true);
         }
     }

@@ -219,6 +219,11 @@ namespace Tests
             Put(BubbleType.Type.Grid3AnimalBubble, 5, -1);
             ShootAt(run, Level.CubicToWorldPosition(Hex(5, -2)), Red);
             Assert.Contains(Level.m_bubbleLists, b => b.m_bubbleColor == Red && b.m_bubbleType == BubbleType.Type.RegularBubble);
+            // An animal whose second body cell is taken is not placed, and its first body cell stays free.
+            var bubbles = CachedMonoBehavior<BubbleManager>.Instance;
+            bubbles.SpawnVisibleBubbleAtGrid(Hex(1, -4) + HexPoint.SouthEast, BubbleType.Type.RegularBubble, Blue, BubbleAttrFlagType.None);
+            Assert.Null(Put(BubbleType.Type.Grid3AnimalBubble, 1, -4));
+            Assert.NotNull(bubbles.SpawnVisibleBubbleAtGrid(Hex(1, -4) + HexPoint.SouthWest, BubbleType.Type.RegularBubble, Blue, BubbleAttrFlagType.None));
         }
 
         [Fact]

@@ -149,7 +149,7 @@ namespace SolneDex.Bubble
 
                 this._combatInfoList.AddRange(item.m_combatInfoList);
             }
-            catch (IsolatedStorageException)
+            catch (Exception)
             {
                 Debug.LogWarning("read combat file fail");
             }

@@ -91,10 +91,11 @@ namespace DG.Tweening
                 () => (end - start).magnitude, u => target.rotation = Quaternion.Euler(start + (end - start) * u));
         }
 
+        // RotateMode.FastBeyond360 turns to the end angles as given, so 360 is a whole turn.
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             Vector3 start = Vector3.zero, end = endValue;
-            return To(target, duration, () => { start = target.localEulerAngles; end = ShortestEuler(start, endValue); },
+            return To(target, duration, () => { start = target.localEulerAngles; end = mode == RotateMode.Fast ? ShortestEuler(start, endValue) : endValue; },
                 () => (end - start).magnitude, u => target.localRotation = Quaternion.Euler(start + (end - start) * u));
         }
 

@@ -160,12 +160,12 @@ namespace SolneDex.Bubble.GameUI
 
         void OnButtonClick(SliderItem item)
         {
-            SetFocusTab(item.m_index);
             SwitchContent(item.m_index);
 
             // Clicking a tab while open only switches content, since OpenSlider returns when not
-            // closed.
+            // closed. The highlight comes after it, as finishing a close clears it.
             OpenSlider(true);
+            SetFocusTab(item.m_index);
         }
 
         void OnOverlayClick()

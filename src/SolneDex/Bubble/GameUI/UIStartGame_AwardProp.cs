@@ -119,8 +119,8 @@ namespace SolneDex.Bubble.GameUI
 
             OpenParticle();
 
-            // Two rewards slide apart to x = 90 and -90 over 0.25 s and each tween shows an ad
-            // when done; one reward shows the ad after 0.1 s.
+            // Two rewards slide apart to x = 90 and -90 over 0.25 s and the one going right shows
+            // the ad when done; one reward shows the ad after 0.1 s.
             if (count == 2)
             {
                 StartAnim(m_propItems[0].m_rectTransform, 90);
@@ -156,6 +156,8 @@ namespace SolneDex.Bubble.GameUI
                 .OnComplete(() =>
                 {
                     //弹出广告界面
+                    if (dir < 0)
+                        return;
                     var mAdv = AdvertisementManager.Instance;
                     mAdv.ShowGameAd(-1);
                 });

@@ -120,9 +120,9 @@ namespace SolneDex.Bubble.GameUI
 
         public void Show(bool instant = false)
         {
-            // Does nothing when the bar is already coming in or already active. An Out animation
-            // in progress is finished first so that In starts from a settled state.
-            if (m_topBarAnim.IsAnimating(UIAnimationType.In) || m_topBarAnim.gameObject.activeInHierarchy)
+            // Does nothing when the bar is already coming in or shown. An Out animation in progress
+            // is finished first so that In starts from a settled state.
+            if (m_topBarAnim.IsAnimating(UIAnimationType.In) || m_topBarAnim.gameObject.activeInHierarchy && !m_topBarAnim.IsAnimating(UIAnimationType.Out))
             {
                 return;
             }

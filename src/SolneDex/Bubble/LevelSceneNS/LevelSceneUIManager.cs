@@ -133,6 +133,7 @@ namespace SolneDex.Bubble.LevelSceneNS
 			yield return www;
 
 			Texture2D tex = www.texture;
+			www.Dispose();
 			if(tex == null)
 			{
 				Debug.LogError("Load background fail");

@@ -115,8 +115,7 @@ namespace SolneDex.Bubble.LevelSceneNS
                 yield return new WaitForSeconds(m_animDelay);
             }
 
-            // This local duration is used in place of m_animDurationPerItem.
-            float duration = 0.6f;
+            float duration = m_animDurationPerItem;
             for (int i = 0; i < m_itemList.Count; ++i)
             {
                 var item = m_itemList[i];
@@ -128,12 +127,11 @@ namespace SolneDex.Bubble.LevelSceneNS
                 item.m_rootRectTransform.anchoredPosition = new Vector2(0, 100);
                 int unit2index = i / 4;
                 int unit1index = i % 4;
-                // Delay is (row*0.6 + column*0.6)/m_animFactor plus m_animDelay, with 4 columns.
-                // Item 5 (row 1, column 1) gets 1.2/12 + 0.25 = 0.35 s. m_animDelay has already
-                // passed by then, so it counts twice.
+                // Delay is (row*0.6 + column*0.6)/m_animFactor after m_animDelay, with 4 columns.
+                // Item 5 (row 1, column 1) gets 1.2/12 = 0.1 s.
                 float unit2Delay = duration * unit2index;
 
-                item.m_rootRectTransform.DOAnchorPosY(0, duration, false).SetEase(Ease.OutBounce).SetDelay((unit2Delay + unit1index * duration) / m_animFactor + m_animDelay);
+                item.m_rootRectTransform.DOAnchorPosY(0, duration, false).SetEase(Ease.OutBounce).SetDelay((unit2Delay + unit1index * duration) / m_animFactor);
             }
         }
     }

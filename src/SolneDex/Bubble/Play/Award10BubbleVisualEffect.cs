@@ -43,7 +43,8 @@ namespace SolneDex.Bubble.Play
 
 			yield return new WaitForSeconds(1);
 
-
+			// Its own dim layer is already up, so the base effect adds none.
+			m_enableDim = false;
 			yield return StartCoroutine(base.Do());
 
 		}

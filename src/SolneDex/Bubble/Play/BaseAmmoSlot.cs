@@ -55,14 +55,13 @@ namespace SolneDex.Bubble.Play
 
         public virtual void FillTargetSlot(BubbleEntity bubble = null, float speed = -1f)
         {
-            // Passes on the held bubble; the bubble argument only gets past this check when the
-            // slot is empty, and the bubble that is passed on is always the held one.
+            // Passes on the given bubble, or else the held one.
             if (m_bubble == null && bubble == null || IsBusy)
             {
                 Debug.LogError("error");
                 return;
             }
-            m_dropingBubble = ConsumeAmmo();        
+            m_dropingBubble = bubble != null ? bubble : ConsumeAmmo();        
             m_targetBubbleSlot.OnStartDropBubble(m_dropingBubble);
             // With a speed of exactly zero the hand-off finishes at once; for any other speed this
             // method leaves m_dropingBubble set, so the slot stays busy until OnDropComplete runs.

@@ -76,6 +76,7 @@ namespace SolneDex.Bubble.Play
 			m_isSleep = true;
 			_force = Vector2.zero;
 			_velocity = Vector2.zero;
+			m_impulse = Vector2.zero;
 			m_cachedBubbleObjectTr = GamePlayScene.Instance.m_gameEnv.bubblesObjectTr;
 		}
 

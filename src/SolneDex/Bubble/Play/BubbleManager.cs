@@ -122,7 +122,10 @@ namespace SolneDex.Bubble.Play
             var factory = ObjectExtension.FindObjectOfTypeInCache<GameFactory>(this);
             var bubble = factory.CreateBubbleEntity(type, color, flagType);
             
-            this.AttachBubbleToLevel(bubble, p);
+            if (!this.AttachBubbleToLevel(bubble, p))
+            {
+                return null;
+            }
 
             return bubble;
         }
@@ -179,11 +182,11 @@ namespace SolneDex.Bubble.Play
                     bodySpace.m_groupPatternType = groupPatternType;
                     bodySpace.m_groupType = BubbleGroupType.Group_Pattern;
 
-                    // A failure here leaves earlier body cells attached and returns false without
-                    // undoing them.
+                    // A failure here takes the earlier body cells off the grid again.
                     if (!this.m_gameLevel.m_levelData.AttachItemToGrid(bodySpace, bodySpace.m_hexPoint))
                     {
                         Debug.LogError("Error to attach bubble local point");
+                        gridSpace.m_groupBody.ForEach(body => this.m_gameLevel.m_levelData.RemoveItem(body));
                         return false;
                     }
                     gridSpace.AddGroupBody(bodySpace);
@@ -206,6 +209,7 @@ namespace SolneDex.Bubble.Play
             if (!this.m_gameLevel.m_levelData.AttachItemToGrid(gridSpace, gridSpace.m_hexPoint))
             {
                 Debug.LogError("Error to attach bubble");
+                gridSpace.m_groupBody.ForEach(body => this.m_gameLevel.m_levelData.RemoveItem(body));
                 return false;
             }
 

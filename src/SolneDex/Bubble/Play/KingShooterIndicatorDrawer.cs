@@ -35,6 +35,7 @@ namespace SolneDex.Bubble.Play
         private float m_totalTf;
         private float m_totalDistance;
         private bool _isDraw;
+        private Coroutine m_drawCoroutine;
 
         public bool m_isDraw => _isDraw;
         private int activePathCount;
@@ -152,18 +153,18 @@ namespace SolneDex.Bubble.Play
             _isDraw = true;
             dotRoot.SetActive(true);
             DespawnAllDot();
-            StopCoroutine(DrawGuard());
-            StartCoroutine(DrawGuard());
+            if (m_drawCoroutine != null) StopCoroutine(m_drawCoroutine);
+            m_drawCoroutine = StartCoroutine(DrawGuard());
         }
 
         public void StopDraw()
         {
             if (_isDraw == false) return;
-            // The running DrawGuard loop checks _isDraw and ends on its own at its next step.
+            // The running DrawGuard loop is stopped here, so a StartDraw in the same frame runs one loop.
             _isDraw = false;
 
             dotRoot.SetActive(false);
-            StopCoroutine(DrawGuard());
+            StopCoroutine(m_drawCoroutine);
         }
 
         /// <summary>

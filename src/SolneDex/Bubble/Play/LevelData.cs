@@ -104,11 +104,12 @@ namespace SolneDex.Bubble.Play
             var rightItem = GetItem(right);
             if (rightItem != null && leftItem != null)
                 ReplaceGrid(right, leftItem);
-            else if (leftItem != null)
-                AddGrid(right, leftItem);
+            else if (leftItem != null && AddGrid(right, leftItem))
+                RemoveGrid(left);
             if (leftItem != null && rightItem != null)
                 ReplaceGrid(left, rightItem);
-            else if (rightItem != null) AddGrid(left, rightItem);
+            else if (rightItem != null && AddGrid(left, rightItem))
+                RemoveGrid(right);
         }
 
 

@@ -90,8 +90,9 @@ namespace SolneDex.Bubble.Play
             }
 
             // Resizing and resetting to x 0 puts the panel back in the closed position before the
-            // state is set to Closed.
+            // state is set to Closed; a running slide is stopped first.
             UpdateLayoutFromBooster();
+            m_containerTransform.DOKill();
 			SetContainerPosX(0);
 
             m_state = PanelState.Closed;

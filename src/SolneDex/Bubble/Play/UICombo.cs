@@ -143,8 +143,8 @@ namespace SolneDex.Bubble.Play
 			if(!IsShowingCombo)return;
 
 			IsShowingCombo = false;
-			// Kills tweens on this transform, while the move tweens run on m_uiRoot.
-			transform.DOKill();
+			// Stops a slide-in still running on m_uiRoot.
+			m_uiRoot.DOKill();
 			m_uiRoot.DOLocalMove(m_hideLocalPosition,hideSpeed).SetSpeedBased().OnComplete(() => 
 					{
 						m_uiRoot.gameObject.SetActive(false);

@@ -82,7 +82,7 @@ namespace SolneDex.Bubble.Play
 				var delta = (int)(_curSpeed * Time.deltaTime * Mathf.Sign (deltaRemain));
 				// A step that would overshoot, or rounds to zero at low frame times, is replaced
 				// by the exact remainder so the loop ends.
-				if (Mathf.Abs (deltaRemain) <= delta || delta == 0) {
+				if (Mathf.Abs (deltaRemain) <= Mathf.Abs (delta) || delta == 0) {
 					delta = deltaRemain;
 				}
 				_curDisplayScore += delta;

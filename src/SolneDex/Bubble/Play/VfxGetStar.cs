@@ -74,7 +74,7 @@ namespace SolneDex.Bubble.Play {
             // the scale-up starts.
             m_transform.DOScale(0.4f, moveDuration - 0.3f).SetEase(Ease.OutBack);
             // Spins forever in 0.5 s turns; nothing here stops it.
-            m_transform.DOLocalRotate(new Vector3(0, 0, 360), 0.5f, RotateMode.Fast).SetLoops(-1, LoopType.Incremental);
+            m_transform.DOLocalRotate(new Vector3(0, 0, 360), 0.5f, RotateMode.FastBeyond360).SetLoops(-1, LoopType.Incremental);
 
             AudioManager.Instance.PlaySound(SfxSoundType.Sfx_Get_Star, this.gameObject);
             yield break;
