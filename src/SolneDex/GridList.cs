@@ -183,7 +183,8 @@ namespace SolneDex
 
 		/// <summary>
 		/// Adds rows one step at a time from each end until y is covered, or until the next row's
-		/// slot is taken. The last row's Y decreases toward y, and the first row's Y increases toward it.
+		/// slot is taken. The last row's Y decreases toward y, and the first row's Y increases
+		/// toward it.
 		/// </summary>
 		void EnsureIncludeHeight(int y)
 		{

@@ -160,7 +160,8 @@ namespace SolneDex.Bubble.Play
         public void StopDraw()
         {
             if (_isDraw == false) return;
-            // The running DrawGuard loop is stopped here, so a StartDraw in the same frame runs one loop.
+            // The running DrawGuard loop is stopped here, so a StartDraw in the same frame runs only
+            // one loop.
             _isDraw = false;
 
             dotRoot.SetActive(false);
