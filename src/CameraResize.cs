@@ -35,8 +35,8 @@ public class CameraResize : MonoBehaviour
     public void UpdateCameraInfo(Camera camera)
     {
         var cameraRatio = ((float)Screen.height)/Screen.width;
-        var cameraWith = cameraRatio * mFixedWidth;
+        var cameraHeight = cameraRatio * mFixedWidth;
         
-        camera.orthographicSize = cameraWith / 2;
+        camera.orthographicSize = cameraHeight / 2;
     }
 }

@@ -38,10 +38,10 @@ public class MapManager : MonoBehaviour
     private void SetupCamera()
     {
         float width = m_mapContent.m_mapWidthInPixel;
-        float height = width / 100;
+        float mapWidth = width / 100;
         float rate = (float)Screen.width / Screen.height;
-        float width1 = height / rate;
+        float viewHeight = mapWidth / rate;
 
-        m_worldCamera.orthographicSize = width1 / 2;
+        m_worldCamera.orthographicSize = viewHeight / 2;
     }
 }

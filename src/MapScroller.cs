@@ -336,14 +336,14 @@ public class MapScroller : MonoBehaviour, IEventSystemHandler, IDragHandler, IIn
         content.center -= contentMin;
         view.center -= contentMin;
 
-        Vector2 contentMax = new Vector2();
-        Vector2 viewMax = new Vector2();
-        contentMax.x = System.Math.Max(content.min.x, view.min.x);
-        contentMax.y = System.Math.Max(content.min.y, view.min.y);
-        viewMax.x = System.Math.Min(content.max.x, view.max.x);
-        viewMax.y = System.Math.Min(content.max.y, view.max.y);
-        Bounds bounds = new Bounds(contentMax, Vector3.zero);
-        bounds.Encapsulate(viewMax);
+        Vector2 visibleMin = new Vector2();
+        Vector2 visibleMax = new Vector2();
+        visibleMin.x = System.Math.Max(content.min.x, view.min.x);
+        visibleMin.y = System.Math.Max(content.min.y, view.min.y);
+        visibleMax.x = System.Math.Min(content.max.x, view.max.x);
+        visibleMax.y = System.Math.Min(content.max.y, view.max.y);
+        Bounds bounds = new Bounds(visibleMin, Vector3.zero);
+        bounds.Encapsulate(visibleMax);
         m_mapContent.m_visibleBounds = bounds;
     }
 
@@ -403,9 +403,9 @@ public class MapScroller : MonoBehaviour, IEventSystemHandler, IDragHandler, IIn
     {
         UpdateBounds();
         float movement = m_contentBounds.size[axis] - m_viewBounds.size[axis];
-        float offsetA2 = value * movement;
-        offsetA2 = Mathf.Clamp(offsetA2, 0, movement);
-        float nextPos = m_viewBounds.min[axis] - offsetA2;
+        float offset = value * movement;
+        offset = Mathf.Clamp(offset, 0, movement);
+        float nextPos = m_viewBounds.min[axis] - offset;
 
         // content的当前位置 - content在axis轴上的值(content的原点在(0,0)) + 所需新轴的值
         float newPos = m_mapContent.m_cacheTr.localPosition[axis] + nextPos - m_contentBounds.min[axis];

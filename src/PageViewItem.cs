@@ -44,7 +44,7 @@ public class PageViewItem : MonoBehaviour, ILayoutElement {
 	}
 
 	/// <summary>
-	/// Set from the child's sibling index, so inactive siblings leave gaps in the index sequence.
+	/// The page's place among the active pages of the scroll rect.
 	/// </summary>
 	public void SetPageIndex(int index) {
 		m_pageIndex = index;

@@ -35,12 +35,11 @@ public class WrapChildrenElement : LayoutElement {
             if (childRectTransform == null)
                 continue;
 
-            // The same pivot-based bound on the Y axis. The lower value is actually the bottom
-            // edge.
-            var topSideY = childRectTransform.anchoredPosition.y - childRectTransform.rect.size.y * childRectTransform.pivot.y;
-            var bottomSideY = topSideY + childRectTransform.rect.size.y;
-			if (minY > topSideY) minY = topSideY;
-			if (maxY < bottomSideY) maxY = bottomSideY;
+            // The same pivot-based bound on the Y axis.
+            var bottomSideY = childRectTransform.anchoredPosition.y - childRectTransform.rect.size.y * childRectTransform.pivot.y;
+            var topSideY = bottomSideY + childRectTransform.rect.size.y;
+			if (minY > bottomSideY) minY = bottomSideY;
+			if (maxY < topSideY) maxY = topSideY;
         }
 
         minHeight = preferredHeight = maxY - minY;
