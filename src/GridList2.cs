@@ -68,8 +68,7 @@ public class GridList2<TCell>
             return default(TCell);
         }
         y = WrayHeight(y);
-        var cell = m_cellArray[y][x];
-        return cell;
+        return m_cellArray[y][x];
     }
 
     /// <summary>
@@ -79,8 +78,7 @@ public class GridList2<TCell>
     /// <returns></returns>
     public TCell[] GetCellRow(int y) {
         y = WrayHeight(y);
-        var cell = m_cellArray[y];
-        return cell;
+        return m_cellArray[y];
     }
 
     private LinkedListNode<TCell[]> AppendLast(int y) {

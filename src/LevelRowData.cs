@@ -16,7 +16,7 @@ public class LevelRowData<T>
 
     public LevelRowData()
     {
-        maxSize = 11;
+        maxSize = GameLevel.COLUMN_COUNT;
         _data = new T[maxSize];
         clearData();
     }

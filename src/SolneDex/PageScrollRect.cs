@@ -111,7 +111,6 @@ namespace SolneDex {
 				content.anchoredPosition = m_ViewBounds.center - targetOne.m_rectTr.anchoredPosition3D;
 			}
 
-			PageViewItem oldPage = m_currentPageViewItem;
 			m_currentPageViewItem = targetOne;
 
 			if (m_onCurrentPageViewItemChangedEvent != null) {
@@ -120,13 +119,12 @@ namespace SolneDex {
 		}
 
 		private Vector3 GetRelativeToViewPos(PageViewItem pv) {
-			return content.anchoredPosition + (Vector2)pv.m_rectTr.anchoredPosition;
+			return content.anchoredPosition + pv.m_rectTr.anchoredPosition;
 		}
 
 		private Vector2 CalculateCurrentPageOffset() {
 			Vector3 center = m_ViewBounds.center;
-			Vector2 offset = center - GetRelativeToViewPos(m_currentPageViewItem);
-			return offset;
+			return center - GetRelativeToViewPos(m_currentPageViewItem);
 		}
 
 		protected override void LateUpdate() {
@@ -149,7 +147,6 @@ namespace SolneDex {
 
 			if (!m_Dragging) {
 				if (offset != Vector2.zero || m_Velocity != Vector2.zero) {
-					Vector3 pos = m_ViewBounds.center;
 					Vector2 anchoredPos = m_Content.anchoredPosition;
 
 					for (int axis = 0; axis < 2; axis++) {
@@ -184,7 +181,7 @@ namespace SolneDex {
 			if (m_Dragging && m_Inertia) {
 				Vector3 newVelocity = (Vector3)(m_Content.anchoredPosition - m_PrevPosition) / deltaTime;
 				newVelocity = Vector3.ClampMagnitude(newVelocity, 2000f);
-				m_Velocity = Vector3.Lerp((Vector3)m_Velocity, newVelocity, deltaTime * 10);
+				m_Velocity = Vector3.Lerp(m_Velocity, newVelocity, deltaTime * 10);
 			}
 
 			if (m_ViewBounds != m_PrevViewBounds || m_ContentBounds != m_PrevContentBounds || m_Content.anchoredPosition != m_PrevPosition) {
