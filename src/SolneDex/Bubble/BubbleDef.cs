@@ -63,10 +63,10 @@ namespace SolneDex.Bubble
 		/// </summary>
 		internal static bool IsGroup(BubbleType.Type type)
 		{
-			const int i = (int)BubbleType.Type.Grid1AnimalBubble;
-			const int j = (int)BubbleType.Type.Grid7AnimalBubble;
+			const int firstGroupType = (int)BubbleType.Type.Grid1AnimalBubble;
+			const int lastGroupType = (int)BubbleType.Type.Grid7AnimalBubble;
 
-			if ((int)type >= i && (int)type <= j)
+			if ((int)type >= firstGroupType && (int)type <= lastGroupType)
 			{
 				return true;
 			}

@@ -38,11 +38,11 @@ namespace SolneDex.Bubble.GameUI
             m_recoverHeartBtn.onClick.AddListener(OnRecoverHeartClk);
             // Both handlers are wired to the start events of the In and Out sets, so the
             // subscriptions change when an animation begins and not when it ends.
-            m_topBarAnim.GetAnimationSet(UIAnimationType.In).m_onAnimtionStartEvent.AddListener(OnInAnimationComplete);
-            m_topBarAnim.GetAnimationSet(UIAnimationType.Out).m_onAnimtionStartEvent.AddListener(OnOutAnimationComplete);
+            m_topBarAnim.GetAnimationSet(UIAnimationType.In).m_onAnimtionStartEvent.AddListener(OnInAnimationStart);
+            m_topBarAnim.GetAnimationSet(UIAnimationType.Out).m_onAnimtionStartEvent.AddListener(OnOutAnimationStart);
         }
 
-        private void OnOutAnimationComplete(UIInOutAnimation.InOutAnimationSetInfo animSet, bool instant)
+        private void OnOutAnimationStart(UIInOutAnimation.InOutAnimationSetInfo animSet, bool instant)
         {
             // Unsubscribing here balances the subscription made when the In animation starts, so a
             // hidden bar never receives heart updates.
@@ -50,7 +50,7 @@ namespace SolneDex.Bubble.GameUI
             HeartManager.Instance.m_onTimerUpdateCallback -= OnHeartRemainTimerChanged;
         }
 
-        private void OnInAnimationComplete(UIInOutAnimation.InOutAnimationSetInfo animSet, bool instant)
+        private void OnInAnimationStart(UIInOutAnimation.InOutAnimationSetInfo animSet, bool instant)
         {
             HeartManager.Instance.m_onHeartChangedCallback += OnHeartCountChanged;
             HeartManager.Instance.m_onTimerUpdateCallback += OnHeartRemainTimerChanged;
@@ -65,10 +65,9 @@ namespace SolneDex.Bubble.GameUI
         {
             bool giftboxAvailabled = Singleton<Advertisement.AdvertisementManager>.Instance.IsGiftboxAvailabled();
             int currHeart = HeartManager.Instance.GetHeartCount();
-            // True when hearts are below the maximum, despite the name. The button shows only when
-            // there is room for a heart and the giftbox is available.
-            bool maxHeart = currHeart < HeartManager.Instance.GetMaxHeart();
-            m_recoverHeartBtn.gameObject.SetActive(maxHeart && giftboxAvailabled);
+            // The button shows only when there is room for a heart and the giftbox is available.
+            bool hasRoomForHeart = currHeart < HeartManager.Instance.GetMaxHeart();
+            m_recoverHeartBtn.gameObject.SetActive(hasRoomForHeart && giftboxAvailabled);
 
         }
 

@@ -27,8 +27,8 @@ namespace SolneDex.Bubble.Play
 
 		public bool m_isTouchDown{get;protected set;}
 
-		protected bool _isTouchSwapArea1;
-		protected bool _isTouchSwapArea2;
+		protected bool _isPressInSwapArea;
+		protected bool _isReleaseInSwapArea;
 		/// <summary>
 		/// Points straight up until a subclass sets an aim.
 		/// </summary>

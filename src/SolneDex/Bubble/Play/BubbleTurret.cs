@@ -60,8 +60,8 @@ namespace SolneDex.Bubble.Play
             {
                 m_isTouchDown = true;
                 m_touchPos = p;
-                _isTouchSwapArea1 = m_shooter.IsInSwapArea(p);
-                if (!_isTouchSwapArea1)
+                _isPressInSwapArea = m_shooter.IsInSwapArea(p);
+                if (!_isPressInSwapArea)
                 {
                     SetDrag(true);
                     UpdateAim(p);
@@ -74,10 +74,10 @@ namespace SolneDex.Bubble.Play
             else if (Input.GetMouseButtonUp(0) && m_isTouchDown)
             {
                 m_isTouchDown = false;
-                if (_isTouchSwapArea1)
+                if (_isPressInSwapArea)
                 {
-                    _isTouchSwapArea2 = m_shooter.IsInSwapArea(p);
-                    if (_isTouchSwapArea2)
+                    _isReleaseInSwapArea = m_shooter.IsInSwapArea(p);
+                    if (_isReleaseInSwapArea)
                     {
                         m_shooter.SwapAmmo();
                     }

@@ -79,9 +79,8 @@ namespace SolneDex.Bubble.Play
 			}
 			UpdateImage ();
 			var bag = Player.Instance.m_inventory;
-			var isContain = false;
-			isContain = !Player.Instance.IsItemUnlocked (m_type);
-			if (isContain) {
+			var isLocked = !Player.Instance.IsItemUnlocked (m_type);
+			if (isLocked) {
 				SetLock (true);
 				return;
 			}
