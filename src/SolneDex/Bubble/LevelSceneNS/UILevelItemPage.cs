@@ -70,9 +70,9 @@ namespace SolneDex.Bubble.LevelSceneNS
         public void UpdateLevelItemUI()
         {
             var levelManager = Singleton<LevelManager>.Instance;
-            // Assumes at least 20 items in m_itemList. Slots past the range are hidden, and
-            // PlayAnimCoroutine stops at the first hidden one.
-            for (int levelIndex = 0; levelIndex < 20; ++levelIndex)
+            // Assumes at least LevelItemPerPage items in m_itemList. Slots past the range are hidden,
+            // and PlayAnimCoroutine stops at the first hidden one.
+            for (int levelIndex = 0; levelIndex < LevelItemViewCtrl.LevelItemPerPage; ++levelIndex)
             {
                 int levelName = m_levelNameStart + levelIndex;
                 if (levelName >= m_levelNameEnd)
@@ -125,13 +125,13 @@ namespace SolneDex.Bubble.LevelSceneNS
                 }
                 // Starts each item 100 above its place, which it drops to with a bounce.
                 item.m_rootRectTransform.anchoredPosition = new Vector2(0, 100);
-                int unit2index = i / 4;
-                int unit1index = i % 4;
+                int row = i / 4;
+                int column = i % 4;
                 // Delay is (row*0.6 + column*0.6)/m_animFactor after m_animDelay, with 4 columns.
                 // Item 5 (row 1, column 1) gets 1.2/12 = 0.1 s.
-                float unit2Delay = duration * unit2index;
+                float rowDelay = duration * row;
 
-                item.m_rootRectTransform.DOAnchorPosY(0, duration, false).SetEase(Ease.OutBounce).SetDelay((unit2Delay + unit1index * duration) / m_animFactor);
+                item.m_rootRectTransform.DOAnchorPosY(0, duration, false).SetEase(Ease.OutBounce).SetDelay((rowDelay + column * duration) / m_animFactor);
             }
         }
     }

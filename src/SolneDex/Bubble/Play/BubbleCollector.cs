@@ -48,8 +48,8 @@ namespace SolneDex.Bubble.Play {
         }
 
         void OnTriggerEnter2D(Collider2D other) {
-            // Only objects on layer 9 are collected; everything else is ignored.
-            if (other.gameObject.layer != 9) return;
+            // Only objects on the hang layer are collected; everything else is ignored.
+            if (other.gameObject.layer != BubbleLayer.Hang) return;
             var c = other.GetComponentInParent<ICollectable>();
             if (c == null) {
                 Debug.LogError("Collision with hang layer, but it has no EntityBase");

@@ -380,7 +380,7 @@ namespace SolneDex.Bubble.Play
         /// The first point becomes the chain head and every later point is added to its body in
         /// list order.
         /// </summary>
-        public BubbleEntity CreateChainedBubble(Vector2Int[] pointList, BubbleType.Type type, BubbleColor.Color color = 0)
+        public BubbleEntity CreateChainedBubble(Vector2Int[] pointList, BubbleType.Type type, BubbleColor.Color color = BubbleColor.Color.None)
         {
             if (type != BubbleType.Type.WindMillBubble)
             {
