@@ -51,9 +51,6 @@ namespace SolneDex.Bubble
 
         public void Init(Camera camera)
         {
-            // Width and height are computed here but never used; only position is set.
-            var height = camera.orthographicSize * 2;
-            var width = height * camera.aspect;
             var pos = camera.transform.position;
             this.transform.position = new Vector3(pos.x, pos.y, this._z);
             m_spriteRender.enabled = false;

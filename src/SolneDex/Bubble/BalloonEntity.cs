@@ -81,8 +81,7 @@ namespace SolneDex.Bubble
 		{
 			string spriteName = ColorToSpriteName(c);
 			// The sprite is loaded from Resources again on every SetColor call.
-			Sprite s = (Sprite)Resources.Load<Sprite>("Sprites/" + spriteName);
-			return s;
+			return Resources.Load<Sprite>("Sprites/" + spriteName);
 		}
 		
 		public void SetColor(Color c)

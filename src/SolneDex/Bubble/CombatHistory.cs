@@ -117,8 +117,7 @@ namespace SolneDex.Bubble
 
         public string GetFileFullPath()
         {
-            var filePath = System.IO.Path.Combine(Application.persistentDataPath, "CombatInfo.bin");
-            return filePath;
+            return System.IO.Path.Combine(Application.persistentDataPath, "CombatInfo.bin");
         }
 
         /// <summary>

@@ -112,8 +112,7 @@ namespace SolneDex.Bubble
 			int lastUnlockLevelName = Singleton<LevelManager>.Instance.m_lastUnlockLevelName;
 			// No ads for listed ad-free players and for anyone whose last unlocked level is at
 			// most m_noAdsLevel, 3 after Init.
-			bool ret = m_isNoneAdsPlayer || (lastUnlockLevelName > m_noAdsLevel ? false : true);
-			return ret;
+			return m_isNoneAdsPlayer || (lastUnlockLevelName > m_noAdsLevel ? false : true);
 		}
 
 		/// <summary>
@@ -142,16 +141,12 @@ namespace SolneDex.Bubble
 		}
 
 		public void RestoreHealth(int h = 1) {
-			var t = m_playerHealthCount;
-			t += h;
 			// Capped at LocalPushManager.MAX_HEALTH; ConsumeHealth below floors the count at 0.
-			m_playerHealthCount = Mathf.Min(t, LocalPushManager.MAX_HEALTH);
+			m_playerHealthCount = Mathf.Min(m_playerHealthCount + h, LocalPushManager.MAX_HEALTH);
 		}
 
 		public void ConsumeHealth(int h = 1) {
-			var t = m_playerHealthCount;
-			t -= h;
-			m_playerHealthCount = Mathf.Max(t, 0);
+			m_playerHealthCount = Mathf.Max(m_playerHealthCount - h, 0);
 		}
 
 		public bool IsFirstOpenGiftbox() {
@@ -362,8 +357,7 @@ namespace SolneDex.Bubble
 
 		public int GetPlayCount()
 		{
-			int cnt = Singleton<GameDataManager>.Instance.GetInt(GameDataManager.Keys.PlayCount);
-			return cnt;
+			return Singleton<GameDataManager>.Instance.GetInt(GameDataManager.Keys.PlayCount);
 		}
 
 		/// <summary>
@@ -400,8 +394,7 @@ namespace SolneDex.Bubble
 				return true;
 			}
 			string itemKey = GameItemUtil.GetItemLockedKey(itemType);
-			bool isUnlocked = Singleton<GameDataManager>.Instance.GetBool(itemKey);
-			return isUnlocked;
+			return Singleton<GameDataManager>.Instance.GetBool(itemKey);
 		}
 
 		public bool UnlockItem(GameItem.Type itemType) {

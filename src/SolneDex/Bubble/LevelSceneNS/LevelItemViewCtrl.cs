@@ -82,7 +82,7 @@ namespace SolneDex.Bubble.LevelSceneNS
 			EpisodeDefinition ed = m_levelManager.GetEpisodeInfo(episodeName).m_episodeDefinition;
 			// The end is exclusive: a start of 1 and an end of 21 give 20 levels.
 			int levelCount = ed.m_levelNameEnd - ed.m_levelNameStart;
-			float levelItemPerPage = (float)LevelItemPerPage;
+			float levelItemPerPage = LevelItemPerPage;
 			// Float division so CeilToInt rounds a partial last page up instead of dropping it.
 			int pageCount = Mathf.CeilToInt (levelCount / levelItemPerPage);
 			while(m_pageScroll.content.childCount < pageCount)
@@ -99,7 +99,7 @@ namespace SolneDex.Bubble.LevelSceneNS
 			for (int i =0; i < pageCount;i++) 
 			{
 				UILevelItemPage page = m_pageScroll.content.transform.GetChild (i).GetComponent<UILevelItemPage> ();
-				int eachPageItemFrom = (int)(i * LevelItemPerPage)+ed.m_levelNameStart;
+				int eachPageItemFrom = i * LevelItemPerPage + ed.m_levelNameStart;
 				int eachPageItemTo = eachPageItemFrom + LevelItemPerPage;
 				// Caps the last page at the episode end; with start 1 and end 46, page 2 covers 41
 				// to 46.

@@ -36,7 +36,6 @@ namespace SolneDex.Bubble.LevelSceneNS
 			MapLevelItem levelItem = m_episodeManager.GetMapLevelItem(levelName);
 			Vector3 pos = m_mapContent.m_cacheTr.InverseTransformPoint(levelItem.m_cacheTr.position);
 			pos.z = 0;
-			MapLevelItem oldLevelItem = m_currentLevelItem;
 			m_currentLevelItem = levelItem;
 			if(instant)
 			{

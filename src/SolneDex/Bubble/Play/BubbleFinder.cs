@@ -148,8 +148,7 @@ namespace SolneDex.Bubble.Play
         /// </summary>
         public bool UpdateHangBubble()
         {
-            var data = m_levelData;
-            if (data.gridList.RowCount == 0)
+            if (m_levelData.gridList.RowCount == 0)
             {
                 return false;
             }

@@ -90,9 +90,7 @@ namespace SolneDex.Bubble.Play {
         }
 
         public BubbleGraphic CreateBubbleGraphic(BubbleEntity entity) {
-            BubbleGraphic result = null;
-            result = entity.m_bubbleCtrl.m_bubbleGraphPrefab.SpawnEntity<BubbleGraphic>();
-            return result;
+            return entity.m_bubbleCtrl.m_bubbleGraphPrefab.SpawnEntity<BubbleGraphic>();
         }
 
         /// <summary>
@@ -137,8 +135,7 @@ namespace SolneDex.Bubble.Play {
                 return null;
             }
             var poolable = prefab.SpawnEntity<EntityBase>();
-            var result = poolable.GetComponent<T>();
-            return result;
+            return poolable.GetComponent<T>();
         }
 
         #endregion
@@ -148,8 +145,7 @@ namespace SolneDex.Bubble.Play {
         /// type returns null.
         /// </summary>
         public BubbleController GetBubbleControllerByBubbleType(BubbleType.Type type) {
-            var result = m_bubbleControllers[(int)type];
-            return result;
+            return m_bubbleControllers[(int)type];
         }
 
         private void SetupBubbleController() {

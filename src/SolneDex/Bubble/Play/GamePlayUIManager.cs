@@ -193,8 +193,7 @@ namespace SolneDex.Bubble.Play
 
     private void LayoutShooter()
     {
-      var shooter = m_shooterManager;
-      shooter.DoLayout();
+      m_shooterManager.DoLayout();
     }
 
     private void UpdatePlayArea()
@@ -204,10 +203,8 @@ namespace SolneDex.Bubble.Play
       if (m_gameLevel.m_playArea.width > 0)
         return;
 
-      Rect rect;
-      rect = new Rect();
-      var shooter = m_shooterManager;
-      Bounds bound = shooter.m_bubbleTurret.GetWorldBounds();
+      Rect rect = new Rect();
+      Bounds bound = m_shooterManager.m_bubbleTurret.GetWorldBounds();
       rect.yMin = bound.max.y;
       rect.yMax = m_gameFrame.yMax;
       float width = m_gameFrame.width;
@@ -221,10 +218,9 @@ namespace SolneDex.Bubble.Play
     {
       float orthoHeight = m_gameCamera.orthographicSize * 2;
       float orthoWidth = orthoHeight * m_gameCamera.aspect;
-      Rect cameraRect = new Rect(
+      m_gameCameraRect = new Rect(
         (new Vector2(-orthoWidth, -orthoHeight)) / 2f + new Vector2(m_gameCamera.transform.position.x, m_gameCamera.transform.position.y),
         new Vector2(orthoWidth, orthoHeight));
-      m_gameCameraRect = cameraRect;
     }
 
     /// <summary>
@@ -235,7 +231,7 @@ namespace SolneDex.Bubble.Play
     {
       float aspect = m_gameCamera.aspect;
       m_designAspect = Mathf.Clamp(aspect, m_minAspect, m_maxAspect);
-      float screenAspect = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
+      float screenAspect = (float)UnityEngine.Screen.width / UnityEngine.Screen.height;
       // Portrait or square screens (width / height <= 1) use the full 10.8-unit height. Wider ones
       // shrink the view by topBarHeight, e.g. (10.8 - 0.2) / 2 = 5.3.
       bool isIPhoneX = screenAspect <= 1f;

@@ -140,8 +140,7 @@ namespace SolneDex.Bubble.Play
             if (path == null) return Vector2.zero;
 
             var dt = d - path.d1;
-            var p = path.startPosition + path.normal * dt;
-            return p;
+            return path.startPosition + path.normal * dt;
         }
 
 

@@ -69,8 +69,7 @@ namespace SolneDex.Bubble.Play {
         }
 
         public static LMAssimilateAction Create() {
-            var action = new LMAssimilateAction();
-            return action;
+            return new LMAssimilateAction();
         }
     }
 }

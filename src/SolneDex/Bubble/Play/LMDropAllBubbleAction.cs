@@ -28,8 +28,7 @@ namespace SolneDex.Bubble.Play {
         }
 
         public static LMDropAllBubbleAction Create() {
-            var action = new LMDropAllBubbleAction();
-            return action;
+            return new LMDropAllBubbleAction();
         }
     }
 }

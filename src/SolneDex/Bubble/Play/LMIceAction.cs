@@ -52,8 +52,7 @@ namespace SolneDex.Bubble.Play {
         /// The second argument becomes MatchRequiredNum and replaces the default of 3.
         /// </summary>
         public static LMIceAction Create(BubbleEntity bubbleAttached, int maxBubbleCount) {
-            var action = new LMIceAction { m_bubbleLogic = bubbleAttached, MatchRequiredNum = maxBubbleCount };
-            return action;
+            return new LMIceAction { m_bubbleLogic = bubbleAttached, MatchRequiredNum = maxBubbleCount };
         }
     }
 }

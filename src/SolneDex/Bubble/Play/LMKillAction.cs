@@ -19,8 +19,7 @@ namespace SolneDex.Bubble.Play {
         }
 
         public static LMKillAction Create(BubbleGraphic magicBubble) {
-            var action = new LMKillAction { magicBubble = magicBubble };
-            return action;
+            return new LMKillAction { magicBubble = magicBubble };
         }
     }
 }

@@ -64,8 +64,7 @@ namespace SolneDex.Bubble.Play {
         }
 
         public static LMRemoveColorAction Create(BubbleColor.Color color) {
-            var action = new LMRemoveColorAction { m_targetColor = color };
-            return action;
+            return new LMRemoveColorAction { m_targetColor = color };
         }
     }
 }

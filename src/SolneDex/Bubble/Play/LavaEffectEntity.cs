@@ -59,8 +59,8 @@ namespace SolneDex.Bubble.Play
             // The quad is sized from the first texture at 100 pixels per unit. For example, a
             // 200x150 texture gives a 2 x 1.5 quad centred on the origin.
             var tex = lavaTexList[0];
-            var width = (float)tex.width / 100f;
-            var height = (float)tex.height / 100f;
+            var width = tex.width / 100f;
+            var height = tex.height / 100f;
             MeshFilter meshFilter = GetComponent<MeshFilter>();
             // A mesh that already exists is kept as it is, so the quad and material are set up
             // only once.

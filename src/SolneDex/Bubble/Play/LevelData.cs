@@ -37,10 +37,7 @@ namespace SolneDex.Bubble.Play
         /// </summary>
         public bool AttachItemToGrid(GridSpaceDef item, HexPoint hexpoint)
         {
-            var result = AddGrid(hexpoint, item);
-            if (!result) return false;
-
-            return true;
+            return AddGrid(hexpoint, item);
         }
 
 

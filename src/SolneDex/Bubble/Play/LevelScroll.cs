@@ -109,8 +109,7 @@ namespace SolneDex.Bubble.Play
             float bottomBubbleHeight = m_gameLevel.BottomBubbleHeightWorld;
 
             // Positive means the level must move up, negative means down.
-            float delta = destHeight - bottomBubbleHeight;
-            return delta;
+            return destHeight - bottomBubbleHeight;
         }
 
         #region scroll on game start
@@ -256,8 +255,7 @@ namespace SolneDex.Bubble.Play
                 return;
             }
 
-            float moveAmount = 0;
-            moveAmount = GetCurBottomDelta();
+            float moveAmount = GetCurBottomDelta();
 
             float absDelta = Mathf.Abs(moveAmount);
             // Within 0.001 units of the target counts as arrived and stops scrolling until

@@ -61,8 +61,7 @@ namespace SolneDex.Bubble.Play
 			var count = Player.Instance.m_inventory.GetItemCount (m_itemType);
 			m_button.interactable = count > 0;
 			m_count.text = count.ToString ();
-			var sprite = ResourceManager.Instance.getInventoryImage (m_itemType); 
-			m_image.sprite = sprite;
+			m_image.sprite = ResourceManager.Instance.getInventoryImage (m_itemType);
 		
 		}
 	}

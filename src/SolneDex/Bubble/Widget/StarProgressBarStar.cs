@@ -45,8 +45,7 @@ namespace SolneDex.Bubble.Widget
 
 		public bool IsImageOn {
 			get {
-				var result = true;
-				return imageToggle.isOn == result;
+				return imageToggle.isOn;
 			}
 		}
 

@@ -61,8 +61,8 @@ namespace SolneDex.Bubble.Widget
 		public override void SetLayoutVertical ()
 		{
 			var rt = _mask.GetComponent<RectTransform> ();
-			var s1 = new Vector3[4];
-			rt.GetLocalCorners (s1);
+			var corners = new Vector3[4];
+			rt.GetLocalCorners (corners);
 
 		
 		}
@@ -76,8 +76,7 @@ namespace SolneDex.Bubble.Widget
 				if (_value == value)
 					return;
 			
-				var max = _max;
-				var progress = (float)value / max;
+				var progress = value / _max;
 				progress = Mathf.Clamp01 (progress);
 			
 				_mask.Value = progress;

@@ -78,8 +78,8 @@ namespace SolneDex.Bubble.Widget
 		public override void SetLayoutVertical ()
 		{
 			var rt = _mask.GetComponent<RectTransform> ();
-			var s1 = new Vector3[4];
-			rt.GetLocalCorners (s1);
+			var corners = new Vector3[4];
+			rt.GetLocalCorners (corners);
 
 		
 			var size = 0f;
@@ -100,8 +100,7 @@ namespace SolneDex.Bubble.Widget
 				if (_value == value)
 					return;
 
-				var max = m_maxValue;
-				var progress = (float)value / max;
+				var progress = (float)value / m_maxValue;
 				progress = Mathf.Clamp01 (progress);
 			
 				_mask.Value = progress;
@@ -126,8 +125,7 @@ namespace SolneDex.Bubble.Widget
 			var star = _starsList [starIndex];
 			star.value = value;
 		
-			var max = m_maxValue;
-			var progress = (float)value / max;
+			var progress = (float)value / m_maxValue;
 			progress = Mathf.Clamp01 (progress);
 			star.position = progress;
 

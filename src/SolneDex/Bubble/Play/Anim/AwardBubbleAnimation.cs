@@ -25,7 +25,7 @@ namespace SolneDex.Bubble.Play.Anim
             var sm = CachedMonoBehavior<BubbleShooterManager>.Instance;
             visualEffect.transform.SetParent(levelTransform.m_effectRootTr, false);
             visualEffect.transform.localPosition = Vector3.zero;
-            visualEffect.m_spawnPosition = (Vector2)bubble.m_bubbleGraphic.m_cachedTr.position;
+            visualEffect.m_spawnPosition = bubble.m_bubbleGraphic.m_cachedTr.position;
             visualEffect.m_destinationPosition = sm.GetFirstSlotPosition();
             // The effect is always given 3 bubbles as the award.
             visualEffect.m_awardCount = 3;

@@ -140,7 +140,7 @@ namespace SolneDex.Bubble.Play.Logic
                 yield return StartCoroutine(AwardCorountine(8));
             }
 
-            this.FindObjectOfTypeInCache<ShooterIndicator>().m_longerIndicator = playSettings.HasPreGameBooster(GameItem.Type.AimingLine) ? true : false;
+            this.FindObjectOfTypeInCache<ShooterIndicator>().m_longerIndicator = playSettings.HasPreGameBooster(GameItem.Type.AimingLine);
             // The aiming-line booster lasts one level and is removed once it has been applied.
             playSettings.RemovePreGameBooster(GameItem.Type.AimingLine);
 

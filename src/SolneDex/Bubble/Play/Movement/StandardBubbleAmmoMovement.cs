@@ -134,7 +134,7 @@ namespace SolneDex.Bubble.Play.Movement
 					continue;
 				}
 				// Briefly holds back hanging checks while a bubble is destroyed mid-flight.
-				m_gameLevel.m_gameContext.BlockHang((0.1f));
+				m_gameLevel.m_gameContext.BlockHang(0.1f);
 				b.OnHitByPlayerBubble(m_bubbleEntity);
 				if (b.m_isAlive)
 				{
