@@ -112,7 +112,8 @@ namespace SolneDex.Bubble
 			int lastUnlockLevelName = Singleton<LevelManager>.Instance.m_lastUnlockLevelName;
 			// No ads for listed ad-free players and for anyone whose last unlocked level is at
 			// most m_noAdsLevel, 3 after Init.
-			return m_isNoneAdsPlayer || (lastUnlockLevelName > m_noAdsLevel ? false : true);
+			bool ret = m_isNoneAdsPlayer || (lastUnlockLevelName > m_noAdsLevel ? false : true);
+			return ret;
 		}
 
 		/// <summary>

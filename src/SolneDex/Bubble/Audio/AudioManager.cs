@@ -41,7 +41,7 @@ namespace SolneDex.Bubble.Audio
 
         public bool IsPrefsMusicMute()
         {
-            return PlayerPrefs.GetInt("Music_Mute", 0) == 0 ? false : true;
+            return PlayerPrefs.GetInt("Music_Mute", 0) != 0;
         }
 
         void SetPrefMusicMute(bool mute)
@@ -51,7 +51,7 @@ namespace SolneDex.Bubble.Audio
 
         public bool IsPrefsSfxMute()
         {
-            return PlayerPrefs.GetInt("Sfx_Mute", 0) == 0 ? false : true;
+            return PlayerPrefs.GetInt("Sfx_Mute", 0) != 0;
         }
 
         void SetPrefSfxMute(bool mute)

@@ -182,7 +182,7 @@ namespace SolneDex.Bubble.LevelSceneNS
                 var child = m_paginationRectTransform.GetChild(i);
                 // Surplus dots are hidden rather than destroyed. All toggles are cleared until the
                 // page-change handler marks the current one.
-                child.gameObject.SetActive(child.GetSiblingIndex() < maxPagination ? true : false);
+                child.gameObject.SetActive(child.GetSiblingIndex() < maxPagination);
                 child.GetComponentInChildren<Toggle>().isOn = false;
             }
         }
